@@ -1,0 +1,6 @@
+namespace MobileCore.Droid.Controls.RecyclerViews {
+    public interface IRecyclerViewItem {
+        int ViewType();
+        int ColumnSpan();
+    }
+}

@@ -1,0 +1,7 @@
+using Ninject;
+
+namespace MobileCore.Core.Container {
+    public class AppInjectAttribute : InjectAttribute {
+        public AppInjectAttribute() { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MobileCore.Core.Routing
+{
+    public interface IParameters
+    {
+        void AddToCache();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace MobileCore.Core.Services.Interfaces
+{
+    public interface IErrorService
+    {
+        void ReportError(Exception ex);
+    }
+}

@@ -1,0 +1,7 @@
+namespace MobileCore.Core.Services.Interfaces
+{
+    public interface IKeyboardHandler
+    {
+        void HideKeyboard();
+    }
+}

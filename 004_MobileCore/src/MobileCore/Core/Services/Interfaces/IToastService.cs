@@ -1,0 +1,8 @@
+using System;
+
+namespace MobileCore.Core.Services.Interfaces
+{
+    public interface IToastService {
+        void ShowToast(String message);
+    }
+}

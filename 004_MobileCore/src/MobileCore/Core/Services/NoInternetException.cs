@@ -1,0 +1,11 @@
+using System;
+
+namespace MobileCore.Core.Services
+{
+    public class NoInternetException : Exception
+    {
+        public NoInternetException(string message) : base(message)
+        {
+        }
+    }
+}

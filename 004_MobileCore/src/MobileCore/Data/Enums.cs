@@ -1,0 +1,17 @@
+namespace MobileCore.Data
+{
+    public enum SelectionState
+    {
+        Unselected,
+        Primary,
+        Secondary,
+        Unselectable,
+    }
+
+    public enum SubscriptionLength
+    {
+        OneMonth,
+        SixMonths,
+        OneYear
+    }
+}

@@ -1,0 +1,28 @@
+using FlockBuddy.Interfaces;
+using FlockBuddy.SteeringBehaviors;
+using Microsoft.Xna.Framework;
+
+namespace ScatterNote.Board
+{
+	public class ConnectionCohesionBehavior: GuardCohesion
+	{
+		protected IBoid ConnectedBoid { get; set; }
+
+		public override IMover Vip
+		{
+			protected get
+			{
+				return ConnectedBoid;
+			}
+			set
+			{
+			}
+		}
+
+		public ConnectionCohesionBehavior(IBoid owner, IBoid connected): base(owner)
+		{
+			ConnectedBoid = connected;
+			Weight = 2.83f;
+		}
+	}
+}

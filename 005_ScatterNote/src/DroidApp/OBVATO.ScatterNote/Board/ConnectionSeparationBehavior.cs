@@ -1,0 +1,27 @@
+using FlockBuddy.Interfaces;
+using FlockBuddy.SteeringBehaviors;
+
+namespace ScatterNote.Board
+{
+	public class ConnectionSeparationBehavior : GuardSeparation
+	{
+		protected IBoid ConnectedBoid { get; set; }
+
+		public override IMover Vip
+		{
+			protected get
+			{
+				return ConnectedBoid;
+			}
+			set
+			{
+			}
+		}
+
+		public ConnectionSeparationBehavior(IBoid owner, IBoid connected) : base(owner)
+		{
+			ConnectedBoid = connected;
+			Weight = 1650f;
+		}
+	}
+}

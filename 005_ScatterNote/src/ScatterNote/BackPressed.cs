@@ -1,0 +1,4 @@
+namespace ScatterNote.Board
+{
+    public delegate void BackPressed();
+}

@@ -1,0 +1,13 @@
+using Android.App;
+
+using MobileCore.Droid.Activities;
+
+using ScatterNote.Core.ViewModels.Help;
+
+namespace ScatterNote.Droid.Activities.Help
+{
+    [Activity(Theme = "@style/FullscreenTheme")]
+    public class NotebookHelpActivity : HelpActivity<NotebookHelpViewModel>
+    {
+    }
+}

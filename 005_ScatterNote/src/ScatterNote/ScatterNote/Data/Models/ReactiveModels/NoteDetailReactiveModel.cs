@@ -1,0 +1,46 @@
+using System;
+using Newtonsoft.Json;
+using Plugin.CloudFirestore.Attributes;
+using ScatterNote.Data.Interfaces;
+using SQLite;
+
+namespace ScatterNote.Data.ReactiveModels
+{
+    [Table("NoteDetails")]
+    public class NoteDetailReactiveModel :
+        MobileCore.Data.BaseReactiveModel,
+        INoteDetail,
+        MobileCore.Data.Interfaces.ISqlModel
+    {
+        [PrimaryKey, AutoIncrement] public int? SqlId { get; set; }
+        [Id] public string Id { get; set; }
+
+        public string UserID { get; set; }
+        public string FullText { get; set; }
+        public DateTime? Updated { get; set; }
+
+        public NoteDetailReactiveModel()
+        {
+                
+        }
+        
+        public NoteDetailReactiveModel(INoteDetail noteDetail)
+        {
+            Copy(noteDetail);
+        }
+
+        public void Copy(INoteDetail noteDetail)
+        {            
+            Id = noteDetail.Id;
+            UserID = noteDetail.UserID;
+            FullText = noteDetail.FullText;
+            Updated = noteDetail.Updated;
+            
+            if (noteDetail is MobileCore.Data.Interfaces.ISqlModel model && model.SqlId.HasValue)
+            {
+                SqlId = model.SqlId;
+            }            
+        }                
+
+    }
+}

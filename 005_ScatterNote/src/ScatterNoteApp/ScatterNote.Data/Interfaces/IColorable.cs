@@ -1,0 +1,7 @@
+namespace ScatterNote.Data.Interfaces
+{
+    public interface IColorable
+    {
+        string Color { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using MobileCore.Data.Interfaces;
+
+namespace ScatterNote.Data.Interfaces
+{
+    public interface IConnectionDetail : IBaseModel
+    {
+        string FullText { get; set; }
+        void Copy(IConnectionDetail connectionDetail);
+    }
+}

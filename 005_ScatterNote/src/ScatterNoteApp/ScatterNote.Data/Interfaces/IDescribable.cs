@@ -1,0 +1,7 @@
+namespace ScatterNote.Data.Interfaces
+{
+    public interface IDescribable
+    {
+        string Description { get; set; }
+    }
+}

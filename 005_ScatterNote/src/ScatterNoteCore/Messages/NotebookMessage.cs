@@ -1,0 +1,10 @@
+namespace ScatterNote.Core.ViewModels.Notebook
+{
+    public enum NotebookMessage
+    {
+        Start,
+        SelectItem,
+        Cancel,
+        Done
+    }
+}
