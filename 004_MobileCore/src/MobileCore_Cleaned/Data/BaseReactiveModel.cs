@@ -13,7 +13,7 @@ namespace MobileCore.Data
 
         protected void NotifyPropertyChanged(string propertyName)
         {
-            RaisePropertyChanged(propertyName);
+            this.RaisePropertyChanged(propertyName);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MobileCore.Core.Builders;
 using MobileCore.Core.Container;
 
 namespace MobileCore.Core.Helpers

@@ -7,12 +7,13 @@ namespace MobileCore.Core.Routing
     public enum NavigationType {
         Push,
         Modal,
+        Undefined,
     }
     public interface IRouter
     {
-        void NavigateTo(string screenName, IScreenPresentationHandler presenter, IParameters parameters, NavigationType navigationType);
+        void NavigateTo(string screenName, IScreenPresentationHandler presenter = null, IParameters parameters = null, NavigationType navigationType = NavigationType.Undefined);
         string GetInitialScreen();
         void ResetInitialScreen(string screenName);
-        void DismissScreen(IScreenPresentationHandler presenter, Action completedAction = null);
+        void DismissScreen(IScreenPresentationHandler presenter = null, Action completedAction = null);
     }
 }

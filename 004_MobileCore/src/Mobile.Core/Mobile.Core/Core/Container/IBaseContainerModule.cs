@@ -1,0 +1,6 @@
+using Ninject.Modules;
+
+namespace MobileCore.Core.Container {
+    public interface IBaseContainerModule : INinjectModule {
+    }
+}
