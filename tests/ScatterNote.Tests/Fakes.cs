@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using MobileCore.Core.Routing;
 using MobileCore.Core.Services.Interfaces;
+using MobileCore.Data;
 
 namespace ScatterNote.Tests
 {
@@ -23,6 +25,24 @@ namespace ScatterNote.Tests
             public void ResetInitialScreen(string screenName) => Reset.Add(screenName);
             public void DismissScreen(IScreenPresentationHandler presenter = null, Action completedAction = null) => completedAction?.Invoke();
         }
+
+        public class Errors : IErrorService
+        {
+            public List<Exception> Reported { get; } = new List<Exception>();
+            public void ReportError(Exception ex) => Reported.Add(ex);
+        }
+
+        /// <summary>Billing that answers unpaid.</summary>
+        public class Unpaid : ISubscriptionService
+        {
+            public bool HasSubscription => false;
+            public DateTime? PurchaseDate => null;
+            public DateTime? ExpirationDate => null;
+            public event EventHandler<SkusEventArgs> SkusReceived;
+            public Task<bool> CheckSubscription() => Task.FromResult(false);
+            public Task GetAvailableSkus() => Task.CompletedTask;
+            public Task<bool> Purchase(string id) => Task.FromResult(false);
+        }
     }
 }
 
@@ -35,7 +55,8 @@ namespace ScatterNote.Tests
         internal static void UseFreshDataFolder()
         {
             var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scatternote-tests-" + Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(folder);
+            // .NET finds the Personal folder (the app's data folder) as HOME/Documents, and only where it exists
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Documents"));
             Environment.SetEnvironmentVariable("HOME", folder);
         }
     }

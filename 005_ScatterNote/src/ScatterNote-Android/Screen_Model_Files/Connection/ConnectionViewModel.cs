@@ -69,7 +69,7 @@ namespace ScatterNote.Core.ViewModels
                 connectionChanged = dataStore.WhenGetConnection.Subscribe(OnConnection);
                 connectionDetailChanged = dataStore.WhenGetConnectionDetail.Subscribe(OnConnectionDetail);
                 note1Changed = dataStore.WhenGetNote1.Subscribe(OnNote1);
-                note2Changed = dataStore.WhenGetNote1.Subscribe(OnNote2);
+                note2Changed = dataStore.WhenGetNote2.Subscribe(OnNote2);
 
                 using (new Busy(this , $"{nameof(ConnectionViewModel)}.{nameof(Start)}"))
                 {

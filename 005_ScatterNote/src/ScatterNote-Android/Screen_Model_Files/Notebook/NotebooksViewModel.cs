@@ -8,6 +8,7 @@ using ScatterNote.Data.DataStores;
 using MobileCore.Core.Container;
 using ScatterNote.Data.Interfaces;
 using System.Collections.Generic;
+using ScatterNote.Core.Routing;
 using ScatterNote.Core.Routing.Parameters;
 using MobileCore.Core.Helpers;
 using Xamarin.Essentials;
@@ -141,7 +142,7 @@ namespace ScatterNote.Core.ViewModels
         public void NavigateToNotebook(INotebook notebook)
         {
             var navParams = new NotebookParameters(notebook);
-            router.NavigateTo(ScreenName.Notebook.ToString(), ScreenPresentationHandler, navParams);
+            router.NavigateTo(Screen.Notebook.ToString(), ScreenPresentationHandler, navParams);
         }
     }
 }

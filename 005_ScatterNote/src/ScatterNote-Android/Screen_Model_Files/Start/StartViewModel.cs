@@ -8,6 +8,7 @@ using MobileCore.Core.ViewModels;
 using PerpetualEngine.Storage;
 using MobileCore.Core.Container;
 using MobileCore.Core.Helpers;
+using ScatterNote.Core.Routing;
 
 namespace ScatterNote.Core.ViewModels
 {
@@ -29,7 +30,7 @@ namespace ScatterNote.Core.ViewModels
             if (firstUse)
             {
                 simpleStorage.Put("FirstUse", false);
-                router.NavigateTo(ScreenName.Intro.ToString(), ScreenPresentationHandler);
+                router.NavigateTo(Screen.Intro.ToString(), ScreenPresentationHandler);
             }
 
             End();
@@ -82,12 +83,12 @@ namespace ScatterNote.Core.ViewModels
 
         public void LoginTapEventHandler()
         {
-            router.NavigateTo(ScreenName.Login.ToString(), ScreenPresentationHandler);
+            router.NavigateTo(Screen.Login.ToString(), ScreenPresentationHandler);
         }
 
         public void CreateAccountTapEventHandler()
         {
-            router.NavigateTo(ScreenName.CreateAccount.ToString(), ScreenPresentationHandler);
+            router.NavigateTo(Screen.CreateAccount.ToString(), ScreenPresentationHandler);
         }
 
         public Task OpenPrivacyPolicy()

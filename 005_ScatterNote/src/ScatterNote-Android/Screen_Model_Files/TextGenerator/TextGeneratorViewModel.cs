@@ -6,7 +6,6 @@ using MobileCore.Core.ViewModels;
 using Newtonsoft.Json;
 using ScatterNote.Core.ViewModels.Notebook;
 using ScatterNote.Data.Repositories;
-using ScatterNote.Domain.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

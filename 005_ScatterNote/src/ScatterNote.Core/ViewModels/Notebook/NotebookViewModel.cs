@@ -19,7 +19,6 @@ using RandomExtensions;
 using StateMachineBuddy;
 using ScatterNote.Data.DataStores;
 using ScatterNote.Data.Interfaces;
-using ScatterNote.Data.Models.SQL;
 using ScatterNote.Data.ReactiveModels;
 using ScatterNote.Core.Routing.Parameters;
 

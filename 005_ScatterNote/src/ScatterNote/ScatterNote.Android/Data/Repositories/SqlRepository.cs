@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Linq;
-using MobileCore.Shared.Helpers;
 using ScatterNote.Data.Interfaces;
 using ScatterNote.Data.SqlModels;
 using SQLite;

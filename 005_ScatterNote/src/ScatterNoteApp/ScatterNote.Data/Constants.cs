@@ -1,0 +1,11 @@
+using System;
+using System.IO;
+
+namespace ScatterNote.Data
+{
+    public static class Constants
+    {
+        // the local database in the device's data folder
+        public static string DatabaseName => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ScatterNote.db");
+    }
+}

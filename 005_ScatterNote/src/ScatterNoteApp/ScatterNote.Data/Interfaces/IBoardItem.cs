@@ -1,0 +1,8 @@
+using MobileCore.Data.Interfaces;
+
+namespace ScatterNote.Data.Interfaces
+{
+    public interface IBoardItem : INameable, IDescribable, ISelectable
+    {
+    }
+}
