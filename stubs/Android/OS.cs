@@ -1,7 +1,15 @@
-// Stand-in for Android.OS on the stand-in device.
+// Stand-in for Android.OS (Mono.Android): bundles and window tokens.
 namespace Android.OS
 {
-    public class Bundle
+    public class Bundle : Java.Lang.Object
+    {
+    }
+
+    public class PersistableBundle : Java.Lang.Object
+    {
+    }
+
+    public interface IBinder
     {
     }
 }

@@ -8,6 +8,13 @@ namespace ScatterNote.Tests
     /// <summary>Test doubles for the parts a test leaves out.</summary>
     public static class Fakes
     {
+        public class AppNames : IAppNameService
+        {
+            public string AppName => "ScatterNote";
+            public string Terms => "https://terms";
+            public string PrivacyPolicy => "https://privacy";
+        }
+
         public class Router : IRouter
         {
             public List<string> Reset { get; } = new List<string>();

@@ -13,18 +13,11 @@ namespace ScatterNote.Tests
 {
     public class LoginTests
     {
-        class AppNames : IAppNameService
-        {
-            public string AppName => "ScatterNote";
-            public string Terms => "https://terms";
-            public string PrivacyPolicy => "https://privacy";
-        }
-
         readonly Fakes.Router router = new Fakes.Router();
 
         public LoginTests()
         {
-            BootStrapper.Initialize(new List<IBaseContainerModule> { new ContainerModule(new AppNames()) }, "ScatterNote");
+            BootStrapper.Initialize(new List<IBaseContainerModule> { new ContainerModule(new Fakes.AppNames()) }, "ScatterNote");
             DependencyContainer.BindInstance<IAuthService>(new MemAuthService());
             DependencyContainer.BindInstance<IRouter>(router);
         }

@@ -9,7 +9,6 @@ using AndroidX.CardView.Widget;
 using Google.Android.Material.TextField;
 using MobileCore.Core.Container;
 using MobileCore.Core.Converters;
-using MobileCore.Core.Framework;
 using MobileCore.Core.Services.Interfaces;
 using MobileCore.Core.ViewModels;
 using MobileCore.Droid.Activities;

@@ -9,7 +9,6 @@ using Android.Widget;
 
 using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
-using AndroidX.Lifecycle;
 
 using Google.Android.Material.FloatingActionButton;
 
@@ -22,7 +21,6 @@ using MobileCore.Droid.Controls.NavigationDrawer;
 using MobileCore.Droid.Controls.Popups;
 using MobileCore.Droid.Controls.RecyclerViews;
 using MobileCore.Droid.Extensions;
-using MobileCore.Droid.Helpers;
 
 using ReactiveUI;
 
@@ -31,7 +29,6 @@ using ScatterNote.Data.ReactiveModels;
 using ScatterNote.Droid.Controls.Popups;
 using ScatterNote.Droid.Controls.RecyclerViews.Notebooks;
 
-using static Android.Widget.RadioGroup;
 
 namespace ScatterNote.Droid.Activities
 {

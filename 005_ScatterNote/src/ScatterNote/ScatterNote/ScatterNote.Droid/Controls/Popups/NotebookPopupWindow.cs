@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Android.App;
-using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
 using MobileCore.Core.Converters;

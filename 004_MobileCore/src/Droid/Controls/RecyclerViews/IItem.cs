@@ -1,0 +1,4 @@
+namespace MobileCore.Droid.Controls.RecyclerViews {
+    public interface IItem : IRecyclerViewItem {
+    }
+}

@@ -1,0 +1,106 @@
+// Stand-in for Android's main looper: the stand-in device's UI thread, one thread with a work queue and a
+// SynchronizationContext, so that activity callbacks, clicks and async continuations all run on it.
+using System;
+using System.Collections.Concurrent;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+
+namespace Android.StandIn
+{
+    internal static class Looper
+    {
+        static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        static readonly SynchronizationContext context = new MainContext();
+        static readonly Thread thread = Start();
+        static int pending, asyncOperations;
+        static long lastWork = Environment.TickCount64;
+
+        static Thread Start()
+        {
+            var main = new Thread(Loop) { IsBackground = true, Name = "main" };
+            main.Start();
+            return main;
+        }
+
+        internal static bool IsMain => Thread.CurrentThread == thread;
+
+        internal static void Post(Action action)
+        {
+            Interlocked.Increment(ref pending);
+            lastWork = Environment.TickCount64;
+            queue.Add(action);
+        }
+
+        static void Loop()
+        {
+            SynchronizationContext.SetSynchronizationContext(context);
+            foreach (var action in queue.GetConsumingEnumerable())
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Device.Crashed(e);
+                }
+                finally
+                {
+                    lastWork = Environment.TickCount64;
+                    Interlocked.Decrement(ref pending);
+                }
+            }
+        }
+
+        /// <summary>Runs the action on the main thread and waits for it; its exception comes back to the caller.</summary>
+        internal static void Run(Action action)
+        {
+            if (IsMain)
+            {
+                action();
+                return;
+            }
+            ExceptionDispatchInfo error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(() =>
+                {
+                    try { action(); }
+                    catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            error?.Throw();
+        }
+
+        /// <summary>Idle: nothing queued, no async void handler of the main thread still running, and nothing
+        /// posted for the settle time (work awaited on the thread pool posts its continuation back here).</summary>
+        internal static bool WaitIdle(int settleMilliseconds, int timeoutMilliseconds)
+        {
+            if (IsMain)
+                throw new InvalidOperationException("The main thread cannot wait for itself.");
+            var deadline = Environment.TickCount64 + timeoutMilliseconds;
+            while (Environment.TickCount64 < deadline)
+            {
+                if (pending == 0 && asyncOperations == 0 && Environment.TickCount64 - lastWork >= settleMilliseconds)
+                    return true;
+                Thread.Sleep(5);
+            }
+            return false;
+        }
+
+        sealed class MainContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => Looper.Post(() => d(state));
+            public override void Send(SendOrPostCallback d, object state) => Run(() => d(state));
+            public override void OperationStarted() => Interlocked.Increment(ref asyncOperations);
+            public override void OperationCompleted()
+            {
+                lastWork = Environment.TickCount64;
+                Interlocked.Decrement(ref asyncOperations);
+            }
+            public override SynchronizationContext CreateCopy() => this;
+        }
+    }
+}
