@@ -1,6 +1,7 @@
 // Stand-in for Android.Content (Mono.Android): contexts, intents and the enums the code names. A context
 // reaches the device's resources, services and activity stack.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Content.Res;
@@ -50,12 +51,26 @@ namespace Android.Content
 
     public class Intent : Java.Lang.Object
     {
+        readonly Dictionary<string, string> extras = new Dictionary<string, string>();
+
+        public Intent()
+        {
+        }
+
         public Intent(Context packageContext, Type type)
         {
             ActivityType = type;
         }
 
         internal Type ActivityType { get; }
+
+        public Intent PutExtra(string name, string value)
+        {
+            extras[name] = value;
+            return this;
+        }
+
+        public string GetStringExtra(string name) => extras.TryGetValue(name, out var value) ? value : null;
 
         public ActivityFlags Flags { get; set; }
 

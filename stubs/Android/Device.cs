@@ -78,15 +78,20 @@ namespace Android.StandIn
         public static bool WaitIdle(int settleMilliseconds = 100, int timeoutMilliseconds = 10000) =>
             Looper.WaitIdle(settleMilliseconds, timeoutMilliseconds);
 
-        /// <summary>A view of the current screen by its id name or content description.</summary>
-        public static View Find(string name) => Run(() => Views(Activity.Top?.FindViewById(Android.Resource.Id.Content))
-            .FirstOrDefault(v => ResourceTable.Name(v.Id) == name || v.ContentDescription == name));
+        /// <summary>A shown view of the current screen by its id name, content description or text; the index-th
+        /// where several match.</summary>
+        public static View Find(string name, int index = 0) => Run(() => Views(Activity.Top?.FindViewById(Android.Resource.Id.Content))
+            .Where(v => v.IsShown && (ResourceTable.Name(v.Id) == name || v.ContentDescription == name || (v as TextView)?.Text == name))
+            .ElementAtOrDefault(index));
 
+        /// <summary>Taps the view; as a touch on Android, it goes up to the first parent that takes clicks.</summary>
         public static void Tap(View view) => Act(() =>
         {
             if (!view.IsShown || !view.Enabled)
                 throw new InvalidOperationException($"{Describe(view)} is not shown or not enabled.");
-            view.PerformClick();
+            for (var target = view; target != null && !target.PerformClick(); target = target.Parent)
+            {
+            }
         });
 
         /// <summary>Taps the text field (focus, keyboard) and types its new text.</summary>

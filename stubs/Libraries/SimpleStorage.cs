@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Android.Content;
 using Newtonsoft.Json;
 
 namespace PerpetualEngine.Storage
@@ -14,6 +15,11 @@ namespace PerpetualEngine.Storage
         SimpleStorage(string group)
         {
             path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SimpleStorage", group + ".json");
+        }
+
+        /// <summary>On Android the groups live in the context's shared preferences; here in the data folder.</summary>
+        public static void SetContext(Context context)
+        {
         }
 
         public static SimpleStorage EditGroup(string groupName) => new SimpleStorage(groupName);

@@ -161,14 +161,14 @@ namespace ScatterNote.Droid.Activities
             this.Bind(ViewModel, vm => vm.EmailAddress, v => v.login_email_editText.Text);
             this.Bind(ViewModel, vm => vm.Password, v => v.login_password_editText.Text);
 
-            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_email_editText.Enabled, new InvertBoolConverter());
-            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_password_editText.Enabled, new InvertBoolConverter());
-            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_sign_in_button.Enabled, new InvertBoolConverter());
-            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_forgot_password.Enabled, new InvertBoolConverter());
+            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_email_editText.Enabled, null, new InvertBoolConverter());
+            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_password_editText.Enabled, null, new InvertBoolConverter());
+            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_sign_in_button.Enabled, null, new InvertBoolConverter());
+            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.login_forgot_password.Enabled, null, new InvertBoolConverter());
             this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.spinner.Spinning);
 
             this.OneWayBind(ViewModel, vm => vm.EmailErrorMessage, v => v.login_email_textLayout.Error);
-            this.OneWayBind(ViewModel, vm => vm.PasswordHasError, v => v.login_password_textlayout.Error, new BoolToStringConverter("There is a problem with the password", ""));
+            this.OneWayBind(ViewModel, vm => vm.PasswordHasError, v => v.login_password_textlayout.Error, null, new BoolToStringConverter("There is a problem with the password", ""));
 
             login_sign_in_button.Click += SignInButtonTap;
             login_forgot_password.Click += ViewModel.ForgotPasswordTapEventHandler;
@@ -217,7 +217,7 @@ namespace ScatterNote.Droid.Activities
 
             this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.spinner.Spinning);
 
-            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.textgenerator_share_button.Visibility, new MobileCore.Droid.Converters.InvertToVisibilityConverter());
+            this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.textgenerator_share_button.Visibility, null, new MobileCore.Droid.Converters.InvertToVisibilityConverter());
 
             RunOnUiThread(async () =>
             {
@@ -245,6 +245,7 @@ namespace ScatterNote.Droid.Activities
                 var container = FindViewById(Resource.Id.textgenerator_container);
 
                 var drawer = new NavDrawer(false, Resource.Layout.textgenerator_nav_drawer_content, container, BaseContext, new Color(AndroidX.Core.Content.ContextCompat.GetColor(this, Core.Resource.Color.mcgray)));
+                drawer.Id = Resource.Id.connection_drawer_layout;
 
                 var help = drawer.FindViewById(Resource.Id.textgenerationnavdrawer_help_button);
                 help.Click += textgenerationnavdrawer_help_Click;

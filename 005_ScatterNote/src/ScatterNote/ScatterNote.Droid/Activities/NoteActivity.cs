@@ -27,7 +27,6 @@ using ReactiveUI;
 
 using ScatterNote.Core.ViewModels;
 using ScatterNote.Droid.Controls.Popups;
-using ScatterNote.Droid.Extensions;
 
 namespace ScatterNote.Droid.Activities
 {
@@ -100,6 +99,7 @@ namespace ScatterNote.Droid.Activities
 
                 var parent = FindViewById(Resource.Id.note_constraint_layout);
                 var navdrawer = new NavDrawer(false, Resource.Layout.NavDrawer_NotePopupMenu, parent, this.BaseContext, new Color(ContextCompat.GetColor(this, Resource.Color.mc_dimmed)));
+                navdrawer.Id = Resource.Id.notebooks_nav_drawer;
 
                 var notenavdrawer_settings = navdrawer.FindViewById(Resource.Id.notenavdrawer_settings);
                 notenavdrawer_settings.Click += Notenavdrawer_settings_Click;

@@ -101,6 +101,7 @@ namespace ScatterNote.Droid.Activities
             {
                 var parent = FindViewById(Resource.Id.notebooks_list_layout);
                 var navdrawer = new NavDrawer(true, Resource.Layout.NavDrawer_NotebooksMenu, parent, this.BaseContext, new Color(ContextCompat.GetColor(this, Resource.Color.mc_dimmed)));
+                navdrawer.Id = Resource.Id.notebooks_nav_drawer;
 
                 //seemingly required to get the popup to draw over the floating action button, which has huge elevation
                 navdrawer.TranslationZ = 90;

@@ -59,7 +59,7 @@ namespace ScatterNote.Droid.Activities
             subscriptions.Adapter.ItemClicked += Adapter_ItemClicked;
 
             subscription_continue_button = FindViewById<MaterialButton>(Resource.Id.subscription_continue_button);
-            this.OneWayBind(ViewModel, vm => vm.SelectedItem, v => v.subscription_continue_button.Enabled, new NullToBoolConverter());
+            this.OneWayBind(ViewModel, vm => vm.SelectedItem, v => v.subscription_continue_button.Enabled, null, new NullToBoolConverter());
 
             ViewModel.Skus.CollectionChanged -= Skus_CollectionChanged;
             ViewModel.Skus.CollectionChanged += Skus_CollectionChanged;

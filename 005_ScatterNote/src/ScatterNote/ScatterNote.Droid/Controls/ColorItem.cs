@@ -51,7 +51,7 @@ namespace ScatterNote.Droid.Controls
 
                     coloritem_check_image.Visibility = ViewModel.Color == ColorText ? ViewStates.Visible : ViewStates.Gone;
 
-                    this.OneWayBind(ViewModel, vm => vm.Color, v => v.coloritem_check_image.Visibility, new StringMatchToVisibilityConverter(ColorText));
+                    this.OneWayBind(ViewModel, vm => vm.Color, v => v.coloritem_check_image.Visibility, null, new StringMatchToVisibilityConverter(ColorText));
 
                     NotifyPropertyChanged(nameof(ViewModel));
                 }

@@ -40,6 +40,7 @@ namespace ScatterNote.Droid.Container
                 FirebaseApp.InitializeApp(context);
                 var authService = new AuthService();
                 Bind<IAuthService>().ToConstant(authService).InSingletonScope();
+                Bind<IToastService>().To<ToastService>().InSingletonScope();
                 
                 // =================================================================================================================== //
                 // Repos

@@ -5,6 +5,7 @@ using MobileCore.Data;
 using MobileCore.Droid.Controls;
 using MobileCore.Droid.Controls.RecyclerViews;
 using MobileCore.Droid.Converters;
+using ReactiveUI;
 
 namespace ScatterNote.Droid.Controls.RecyclerViews.Subscriptions
 {
@@ -57,7 +58,7 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Subscriptions
 
         #region IItem implementation
 
-        public class SubscriptionItem : IRecyclerViewItem
+        public class SubscriptionItem : IItem
         {
             public SkuModel Subscription { get; set; }
 
@@ -118,20 +119,20 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Subscriptions
 
                 var boolToVisibilityConverter = new BoolToVisibilityConverter();
 
-                this.OneWayBind(ViewModel, vm => vm.BestDeal, v => v.subscription_bestdeal_best.Visibility, boolToVisibilityConverter);
-                this.OneWayBind(ViewModel, vm => vm.BestDeal, v => v.subscription_bestdeal_deal.Visibility, boolToVisibilityConverter);
-                this.OneWayBind(ViewModel, vm => vm.BestDeal, v => v.subscription_bestdeal_image.Visibility, boolToVisibilityConverter);
+                this.OneWayBind(ViewModel, vm => vm.BestDeal, v => v.subscription_bestdeal_best.Visibility, null, boolToVisibilityConverter);
+                this.OneWayBind(ViewModel, vm => vm.BestDeal, v => v.subscription_bestdeal_deal.Visibility, null, boolToVisibilityConverter);
+                this.OneWayBind(ViewModel, vm => vm.BestDeal, v => v.subscription_bestdeal_image.Visibility, null, boolToVisibilityConverter);
 
                 var boolToColorConverterSelected = new BoolToColorConverter(Resource.Color.darkprimarybackground, Resource.Color.accent);
 
-                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_card.CardColorResource, boolToColorConverterSelected);
+                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_card.CardColorResource, null, boolToColorConverterSelected);
 
                 var boolToColorConverterSubscritionText = new BoolToColorConverter(Resource.Color.lightprimarytext, Resource.Color.darkprimarytext);
 
-                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_length.TextColorResource, boolToColorConverterSubscritionText);
-                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_lengthperiod.TextColorResource, boolToColorConverterSubscritionText);
-                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_price.TextColorResource, boolToColorConverterSubscritionText);
-                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_pricepermonth.TextColorResource, boolToColorConverterSubscritionText);
+                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_length.TextColorResource, null, boolToColorConverterSubscritionText);
+                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_lengthperiod.TextColorResource, null, boolToColorConverterSubscritionText);
+                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_price.TextColorResource, null, boolToColorConverterSubscritionText);
+                this.OneWayBind(ViewModel, vm => vm.Selected, v => v.subscription_pricepermonth.TextColorResource, null, boolToColorConverterSubscritionText);
             }
             #endregion
         }

@@ -48,12 +48,14 @@ namespace ScatterNote.Droid.Activities
                 ViewModel,
                 vm => vm.PurchaseDate,
                 v => v.accountsettings_purchase_text.Text,
+                null,
                 new DateToStringConverter());
             
             this.OneWayBind(
                 ViewModel,
                 vm => vm.ExpirationDate,
                 v => v.accountsettings_expiration_text.Text,
+                null,
                 new DateToStringConverter());
             
             // BINDING (UI STATE)
@@ -61,28 +63,34 @@ namespace ScatterNote.Droid.Activities
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.accountsettings_purchase_label.Enabled,
+                null,
                 new InvertBoolConverter());
             
             this.OneWayBind(
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.accountsettings_purchase_text.Enabled,
+                null,
                 new InvertBoolConverter());
             
             this.OneWayBind(
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.accountsettings_expiration_label.Enabled,
+                null,
                 new InvertBoolConverter());
             
             this.OneWayBind(
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.accountsettings_expiration_text.Enabled,
+                null,
                 new InvertBoolConverter());
 
             // CLICK EVENTS
             accountsettings_logout_button.Click += ViewModel.SignOut;
+            FindViewById(Resource.Id.account_settings_terms).Click += async (sender, e) => await ViewModel.OpenTerms();
+            FindViewById(Resource.Id.account_settings_privacypolicy).Click += async (sender, e) => await ViewModel.OpenPrivacyPolicy();
             
             RunOnUiThread(async () => await ViewModel.Start());
         }

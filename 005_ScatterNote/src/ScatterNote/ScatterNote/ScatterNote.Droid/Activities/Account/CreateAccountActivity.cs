@@ -62,18 +62,21 @@ namespace ScatterNote.Droid.Activities
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.create_account_email_textlayout.Enabled,
+                null,
                 new InvertBoolConverter());
 
             this.OneWayBind(
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.create_account_password_textlayout.Enabled,
+                null,
                 new InvertBoolConverter());
 
             this.OneWayBind(
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.create_account_createaccount_button.Enabled,
+                null,
                 new InvertBoolConverter());
 
             // BINDING (EMAIL ERROR)
@@ -86,6 +89,7 @@ namespace ScatterNote.Droid.Activities
                 ViewModel,
                 vm => vm.PasswordHasError,
                 v => v.create_account_password_textlayout.Error,
+                null,
                 new BoolToStringConverter("There is a problem with the password", ""));
             
             // CLICK EVENTS

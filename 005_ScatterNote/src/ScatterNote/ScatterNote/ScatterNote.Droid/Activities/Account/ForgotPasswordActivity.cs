@@ -59,18 +59,21 @@ namespace ScatterNote.Droid.Activities
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.forgotpassword_email_textlayout.Enabled,
+                null,
                 new InvertBoolConverter());
 
             this.OneWayBind(
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.forgotpassword_password_textlayout.Enabled,
+                null,
                 new InvertBoolConverter());
 
             this.OneWayBind(
                 ViewModel,
                 vm => vm.IsBusy,
                 v => v.forgotpassword_sendemail_button.Enabled,
+                null,
                 new InvertBoolConverter());
             
             // CLICK EVENTS

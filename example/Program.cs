@@ -1,0 +1,33 @@
+// The start of ScatterNote on the stand-in device: dotnet run --project example [data folder]
+// (or SCATTERNOTE_DATA; default ./device-data). Prints the screen, then reads commands (see Host.Execute).
+using System;
+using Android.StandIn;
+
+namespace ScatterNote.Example
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            var folder = Host.UseDataFolder(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("SCATTERNOTE_DATA") ?? "device-data");
+            Console.WriteLine($"[device] data folder {folder}");
+            Host.Launch();
+            Console.Write(Device.Describe());
+            for (var line = Console.ReadLine(); line != null; line = Console.ReadLine())
+            {
+                if (Console.IsInputRedirected)
+                    Console.WriteLine("> " + line);
+                try
+                {
+                    if (!Host.Execute(line))
+                        return;
+                }
+                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is InvalidCastException)
+                {
+                    Console.WriteLine("error: " + e.Message);
+                }
+                Console.Write(Device.Describe());
+            }
+        }
+    }
+}
