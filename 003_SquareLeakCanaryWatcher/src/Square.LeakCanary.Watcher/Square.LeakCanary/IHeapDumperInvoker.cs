@@ -2,6 +2,13 @@ using System;
 using Android.Runtime;
 
 namespace Square.LeakCanary {
+	[global::Android.Runtime.Register ("com/squareup/leakcanary/HeapDumper", "", "Square.LeakCanary.IHeapDumperInvoker")]
+	public interface IHeapDumper : IJavaObject {
+
+		[Register ("dumpHeap", "()Ljava/io/File;", "GetDumpHeapHandler:Square.LeakCanary.IHeapDumperInvoker, LeakCanary.Watcher")]
+		Java.IO.File DumpHeap ();
+	}
+
 	[global::Android.Runtime.Register ("com/squareup/leakcanary/HeapDumper", DoNotGenerateAcw=true)]
 	internal class IHeapDumperInvoker : global::Java.Lang.Object, IHeapDumper {
 

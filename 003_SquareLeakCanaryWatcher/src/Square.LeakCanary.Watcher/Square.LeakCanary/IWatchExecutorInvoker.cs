@@ -2,6 +2,12 @@ using System;
 using Android.Runtime;
 
 namespace Square.LeakCanary {
+	[global::Android.Runtime.Register ("com/squareup/leakcanary/WatchExecutor", "", "Square.LeakCanary.IWatchExecutorInvoker")]
+	public interface IWatchExecutor : IJavaObject {
+		[Register ("execute", "(Lcom/squareup/leakcanary/Retryable;)V", "GetExecute_Lcom_squareup_leakcanary_Retryable_Handler:Square.LeakCanary.IWatchExecutorInvoker, LeakCanary.Watcher")]
+		void Execute (IRetryable p0);
+	}
+
 	[global::Android.Runtime.Register ("com/squareup/leakcanary/WatchExecutor", DoNotGenerateAcw=true)]
 	internal class IWatchExecutorInvoker : global::Java.Lang.Object, IWatchExecutor {
 
