@@ -10,6 +10,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.StandIn;
 using Android.Views;
+using Android.Views.InputMethods;
 using Android.Widget;
 
 namespace Android.App
@@ -193,6 +194,7 @@ namespace Android.App
             activity.noHistory = intent.ActivityType.GetCustomAttribute<ActivityAttribute>()?.NoHistory == true;
             var leaving = intent.Flags.HasFlag(ActivityFlags.ClearTask) ? Stack.ToList() : Stack.Where(a => a.noHistory).ToList();
             top?.Pause();
+            InputMethodManager.Shown = false; // the keyboard goes with the window that had the focus
             Stack.Add(activity);
             activity.state = State.Created;
             activity.OnCreate(null);
@@ -206,6 +208,8 @@ namespace Android.App
         /// <summary>Takes the activity off the stack (pause, stop, destroy); the one below resumes if it was on top.</summary>
         internal static void Close(Activity activity, bool resumeBelow)
         {
+            if (activity == Top)
+                InputMethodManager.Shown = false;
             if (!Stack.Remove(activity))
                 return;
             activity.Pause();

@@ -34,7 +34,7 @@ namespace Firebase.Auth
         public string ErrorCode { get; }
     }
 
-    public class FirebaseUser : Java.Lang.Object
+    public class FirebaseUser
     {
         public string Uid { get; set; }
         public string Email { get; set; }

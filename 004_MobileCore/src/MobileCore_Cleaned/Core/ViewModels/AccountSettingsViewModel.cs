@@ -37,8 +37,8 @@ namespace MobileCore.Core.ViewModels
         {
             try
             {
-                PurchaseDate = cache.GetObject<DateTime>(PurchaseDateKey);
-                ExpirationDate = cache.GetObject<DateTime>(ExpirationDateKey);
+                PurchaseDate = cache.GetObject<DateTime?>(PurchaseDateKey);
+                ExpirationDate = cache.GetObject<DateTime?>(ExpirationDateKey);
             }
             catch (Exception)
             {
