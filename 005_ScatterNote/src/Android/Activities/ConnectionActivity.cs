@@ -106,7 +106,7 @@ namespace ScatterNote.Droid.Activities
 
                 var container = FindViewById(Resource.Id.connection_container);
 
-                var drawer = new NavDrawer(false, Resource.Layout.connection_nav_drawer_content, container, BaseContext, new Color(AndroidX.Core.Content.ContextCompat.GetColor(this, Core.Resource.Color.mcgray)));
+                var drawer = new NavDrawer(false, Resource.Layout.connection_nav_drawer_content, container, BaseContext, new Color(AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.mcgray)));
                 drawer.Id = Resource.Id.connection_drawer_layout;
 
                 var appSettings = drawer.FindViewById(Resource.Id.connection_navdrawer_appsettings_button);

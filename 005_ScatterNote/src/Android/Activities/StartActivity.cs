@@ -244,7 +244,7 @@ namespace ScatterNote.Droid.Activities
 
                 var container = FindViewById(Resource.Id.textgenerator_container);
 
-                var drawer = new NavDrawer(false, Resource.Layout.textgenerator_nav_drawer_content, container, BaseContext, new Color(AndroidX.Core.Content.ContextCompat.GetColor(this, Core.Resource.Color.mcgray)));
+                var drawer = new NavDrawer(false, Resource.Layout.textgenerator_nav_drawer_content, container, BaseContext, new Color(AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.mcgray)));
                 drawer.Id = Resource.Id.connection_drawer_layout;
 
                 var help = drawer.FindViewById(Resource.Id.textgenerationnavdrawer_help_button);
