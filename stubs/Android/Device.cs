@@ -118,7 +118,8 @@ namespace Android.StandIn
             WaitIdle();
         }
 
-        /// <summary>The screen as text: the current activity, its shown views (those with an id or text) and
+        /// <summary>The screen as text: the current activity, its shown views (those with an id or text; images by
+        /// drawable name, card and background colours) and
         /// what stands over them.</summary>
         public static string Describe() => Run(() =>
         {
@@ -152,6 +153,10 @@ namespace Android.StandIn
                 line.Append(" #").Append(id);
             if (view is TextView text && text.Text != "")
                 line.Append($" \"{text.Text}\"");
+            if (view is ImageView image && image.Image != 0 && ResourceTable.Name(image.Image) is string drawable)
+                line.Append($" [{drawable}]");
+            if ((view is AndroidX.CardView.Widget.CardView card ? new Android.Graphics.Color(card.CardBackgroundColor.DefaultColor) : view.Background) is Android.Graphics.Color color)
+                line.Append($" color {color}");
             if (view is TextInputLayout layout && !string.IsNullOrEmpty(layout.Error))
                 line.Append($" error \"{layout.Error}\"");
             if (view.ContentDescription != null && !(view is TextView t && t.Text == view.ContentDescription))

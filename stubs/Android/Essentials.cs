@@ -85,6 +85,8 @@ namespace Xamarin.Essentials
 
     public static class Platform
     {
+        public static Activity CurrentActivity => Activity.Top;
+
         public static void Init(Application application)
         {
         }
