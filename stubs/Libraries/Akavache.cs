@@ -22,14 +22,21 @@ namespace Akavache
 
     public static class BlobCache
     {
-        static IBlobCache secure;
+        static FileBlobCache secure;
 
         public static string ApplicationName { get; set; } = "Akavache";
 
         public static DateTimeKind? ForcedDateTimeKind { get; set; }
 
-        public static IBlobCache Secure => secure ??= new FileBlobCache(Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.Personal), ApplicationName, "secret.json"));
+        /// <summary>The same instance every time, for the device's data folder (which only tests change).</summary>
+        public static IBlobCache Secure
+        {
+            get
+            {
+                var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ApplicationName, "secret.json");
+                return secure?.path == path ? secure : secure = new FileBlobCache(path);
+            }
+        }
     }
 
     class FileBlobCache : IBlobCache
@@ -40,7 +47,7 @@ namespace Akavache
             public DateTimeOffset? Expiration;
         }
 
-        readonly string path;
+        internal readonly string path;
         readonly Dictionary<string, Entry> entries;
 
         JsonSerializerSettings Settings => new JsonSerializerSettings

@@ -22,7 +22,7 @@ using Xunit;
 namespace ScatterNote.Tests
 {
     /// <summary>The app as the device starts it, through the example's host, each test on a fresh device.</summary>
-    public class AppTests : IDisposable
+    public partial class AppTests : IDisposable
     {
         readonly IScheduler scheduler = RxApp.MainThreadScheduler;
         readonly AppNameService app = new AppNameService();

@@ -149,6 +149,24 @@ namespace ScatterNote.Tests
         }
 
         [Fact]
+        public async Task TheListKeepsFavouritesFirstThenNamesAndAnArchivedNotebookLeavesIt()
+        {
+            foreach (var (name, favourite) in new[] { ("b", false), ("a", false), ("c", true) })
+                await store.AddNotebook(new NotebookModel { Name = name, Favorite = favourite, Updated = DateTime.Now });
+            var notebooks = DependencyContainer.Get<NotebooksViewModel>();
+            await notebooks.Start();
+            Assert.Equal(new[] { "c", "a", "b" }, notebooks.Notebooks.Select(x => x.Name));
+
+            // as the board's drawer archives it
+            await DependencyContainer.Get<Core.ViewModels.Notebook.NotebookViewModel>().ArchiveNotebook(notebooks.Notebooks[1]);
+            await notebooks.Start();
+
+            Assert.Equal(new[] { "c", "b" }, notebooks.Notebooks.Select(x => x.Name));
+            Assert.Equal(2, (await firestore.GetNotebooks()).Count());
+            Assert.Empty(errors.Reported);
+        }
+
+        [Fact]
         public async Task MemoryRepositoryGivesBackTheDemoData()
         {
             var repository = new MemoryRepository();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using MobileCore.Core.Container;
 using MobileCore.Core.Helpers;
 using MobileCore.Core.Routing;
@@ -38,6 +39,22 @@ namespace ScatterNote.Tests
             Assert.Equal(emailError, login.EmailErrorMessage);
             Assert.Equal(passwordError, login.PasswordHasError);
             Assert.Equal(emailError == "" && !passwordError, router.Reset.Contains("Main"));
+        }
+
+        [Fact]
+        public void HelpMovesToTheLastSlideThenLeaves()
+        {
+            var intro = DependencyContainer.Get<ScatterNote.Core.ViewModels.Help.IntroViewModel>();
+            for (var i = 0; i < 3; i++)
+            {
+                Assert.False(intro.IsLastSlide);
+                intro.NextSlide();
+            }
+            Assert.Equal((true, "AI Writing Assistant", "intro_slide6"), (intro.IsLastSlide, intro.Title, intro.Image));
+            Assert.Empty(router.Navigated);
+
+            intro.NextSlide();
+            Assert.Equal((3, "Login"), (intro.CurrentSlide, router.Navigated.Single()));
         }
 
         [Fact]
