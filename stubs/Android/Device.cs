@@ -119,8 +119,7 @@ namespace Android.StandIn
         }
 
         /// <summary>The screen as text: the current activity, its shown views (those with an id or text; images by
-        /// drawable name, card and background colours) and
-        /// what stands over them.</summary>
+        /// drawable name, card and background colours) and what stands over them.</summary>
         public static string Describe() => Run(() =>
         {
             var screen = new StringBuilder($"screen: {Activity.Top?.GetType().Name ?? "(none)"}\n");
