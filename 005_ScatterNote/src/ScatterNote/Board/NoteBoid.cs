@@ -82,9 +82,9 @@ namespace ScatterNote.Board
 			this.SelectionStateMachine = new SelectionStateMachine();
 
 			// color
-			this.OneWayBind(ViewModel, vm => vm.Color, v => v.BackgroundColor, new MonoGameColorConverter());
+			this.OneWayBind(ViewModel, vm => vm.Color, v => v.BackgroundColor, vmToViewConverterOverride: new MonoGameColorConverter());
 			// textcolor
-			this.OneWayBind(ViewModel, vm => vm.Color, v => v.TextColor, new NoteTitleConverter());
+			this.OneWayBind(ViewModel, vm => vm.Color, v => v.TextColor, vmToViewConverterOverride: new NoteTitleConverter());
 
 			// selection
 			this.WhenAnyValue(x => x.ViewModel.Selection)

@@ -541,6 +541,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
 
         private void OnNotes(IEnumerable<INote> notes)
         {
+            lock (Notes)
             foreach (INote note in notes)
             {
                 var existingNote = Notes.FirstOrDefault(x => x.Id == note.Id);
@@ -724,6 +725,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
 
         private void OnConnections(IEnumerable<IConnection> connections)
         {
+            lock (Connections)
             foreach (IConnection connection in connections)
             {
                 var existingConnection = Connections.FirstOrDefault(x => x.Id == connection.Id);

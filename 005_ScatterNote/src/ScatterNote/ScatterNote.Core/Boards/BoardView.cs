@@ -63,7 +63,7 @@ namespace ScatterNote.Board
 
         public BoardView(NotebookViewModel viewModel, List<FlockManager> flocks) : base(flocks)
         {
-            ViewModel = viewModel;
+            this.viewModel = viewModel;
         }
 
         public override async Task LoadContent()
@@ -72,6 +72,7 @@ namespace ScatterNote.Board
             var hex = cacheService.GetObject<string>("NotebookColorKey");
             ScreenManager.ClearColor = hex.ToColor();
             cacheService.Delete<string>("NotebookColorKey");
+            SetupDatabinding();
         }
 
         private async void SetupDatabinding()
@@ -167,6 +168,7 @@ namespace ScatterNote.Board
                     noteBoid.ViewModel = note;
                     noteBoid.Font = CardTitleFont;
                     noteBoid.SequenceFont = SequenceFont;
+                    Monitor.Exit(_lock);
                 }
             }
             else
@@ -185,6 +187,7 @@ namespace ScatterNote.Board
                 {
                     FlockManager.Flock.RemoveBoid(toRemove);
                 }
+                Monitor.Exit(_lock);
             }
         }
 
@@ -204,6 +207,7 @@ namespace ScatterNote.Board
                         Connections.Add(noteConnection);
                         ConnectionCellSpace.Add(noteConnection);
                     }
+                    Monitor.Exit(_lock);
                 }
             }
             else
@@ -223,6 +227,7 @@ namespace ScatterNote.Board
                     Connections.Remove(toRemove);
                     ConnectionCellSpace.Remove(toRemove);
                 }
+                Monitor.Exit(_lock);
             }
         }
 
@@ -300,7 +305,7 @@ namespace ScatterNote.Board
         protected override void AddConnection(NoteBoid first, NoteBoid second)
         {
             ViewModel.CreateConnection(first.ViewModel, second.ViewModel);
-            if (ViewModel.CurrentState == NotebookViewModel.NotebookState.NotSet)
+            if (ViewModel.CurrentState == NotebookState.Normal)
             {
                 first.Flick(first.Position - second.Position, 500);
                 second.Flick(second.Position - first.Position, 500);
