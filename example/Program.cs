@@ -11,6 +11,10 @@ namespace ScatterNote.Example
         {
             var folder = Host.UseDataFolder(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("SCATTERNOTE_DATA") ?? "device-data");
             Console.WriteLine($"[device] data folder {folder}");
+            // the text-generation API's stand-in, where the app's setting points
+            using var generator = new TextGenerator.TextGeneratorServer();
+            Environment.SetEnvironmentVariable("SCATTERNOTE_TEXTGENERATOR_URL", generator.Url);
+            Console.WriteLine($"[textgenerator] {generator.Url}");
             Host.Launch();
             Console.Write(Device.Describe());
             for (var line = Console.ReadLine(); line != null; line = Console.ReadLine())

@@ -194,14 +194,17 @@ namespace ScatterNote.Core.ViewModels
                 
             // This also gets the Note1 and Note2 reactive models
             if (!string.IsNullOrEmpty(Connection.ConnectionDetailId))
+                using (dataStore.WhenGetConnectionDetail.Subscribe(OnConnectionDetail))
                 await dataStore.GetConnectionDetail(Connection.ConnectionDetailId);
             else
                 await AddConnectionDetail();
 
             if (!string.IsNullOrEmpty(Connection.Note1Id))
+                using (dataStore.WhenGetNote1.Subscribe(OnNote1))
                 await dataStore.GetNote1(Connection.Note1Id);
 
             if (!string.IsNullOrEmpty(Connection.Note2Id))
+                using (dataStore.WhenGetNote2.Subscribe(OnNote2))
                 await dataStore.GetNote2(Connection.Note2Id);
         }
 

@@ -161,7 +161,7 @@ namespace ScatterNote.Core.ViewModels
         {
             using (var httpClient = new HttpClient())
             {
-                using (var request = new HttpRequestMessage(new HttpMethod("POST"), "https://api.deepai.org/api/text-generator"))
+                using (var request = new HttpRequestMessage(new HttpMethod("POST"), Environment.GetEnvironmentVariable("SCATTERNOTE_TEXTGENERATOR_URL") ?? "https://api.deepai.org/api/text-generator"))
                 {
                     request.Headers.TryAddWithoutValidation("api-key", "YOUR_DEEPAI_API_KEY");
 

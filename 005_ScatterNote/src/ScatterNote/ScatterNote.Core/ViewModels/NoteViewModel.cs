@@ -147,6 +147,7 @@ namespace ScatterNote.Core.ViewModels
 
             if (!string.IsNullOrEmpty(Note.NoteDetailId))
             {
+                using (dataStore.WhenGetNoteDetail.Subscribe(OnNoteDetail))
                 await dataStore.GetNoteDetail(Note.NoteDetailId);
             }
             else
