@@ -52,14 +52,20 @@ namespace Plugin.CloudFirestore
         /// <summary>Every collection with this id; the app keeps its collections at the top level.</summary>
         public Query CollectionGroup(string collectionId) => new Query(collectionId);
 
-        /// <summary>Runs an action on the stored collections (collection name -> document id -> fields) and saves them.</summary>
+        /// <summary>Runs an action on the stored collections (collection name -> document id -> fields) and saves them if it changed them.</summary>
         internal static T Use<T>(Func<JObject, T> action)
         {
             lock (fileLock)
             {
-                var root = File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
+                var text = File.Exists(FilePath) ? File.ReadAllText(FilePath) : "{}";
+                var root = JObject.Parse(text);
                 var result = action(root);
-                File.WriteAllText(FilePath, root.ToString());
+                if (root.ToString() != JObject.Parse(text).ToString())
+                {
+                    // written whole and then moved into place, so a stop halfway leaves the last good file
+                    File.WriteAllText(FilePath + ".tmp", root.ToString());
+                    File.Move(FilePath + ".tmp", FilePath, true);
+                }
                 return result;
             }
         }
