@@ -12,7 +12,7 @@ namespace ScatterNote.Example
             var folder = Host.UseDataFolder(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("SCATTERNOTE_DATA") ?? "device-data");
             Console.WriteLine($"[device] data folder {folder}");
             Host.Launch();
-            Console.Write(Device.Describe());
+            Console.Write(Host.Screen());
             for (var line = Console.ReadLine(); line != null; line = Console.ReadLine())
             {
                 if (Console.IsInputRedirected)
@@ -26,7 +26,7 @@ namespace ScatterNote.Example
                 {
                     Console.WriteLine("error: " + e.Message);
                 }
-                Console.Write(Device.Describe());
+                Console.Write(Host.Screen());
             }
         }
     }

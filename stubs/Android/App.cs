@@ -197,13 +197,26 @@ namespace Android.App
             InputMethodManager.Shown = false; // the keyboard goes with the window that had the focus
             Stack.Add(activity);
             activity.state = State.Created;
-            activity.OnCreate(null);
-            activity.Lifecycle(c => c.OnActivityCreated(activity, null));
-            activity.Resume();
-            top?.Stop();
-            foreach (var old in leaving)
-                Close(old, false);
+            void Started()
+            {
+                if (activity.state == State.Destroyed)
+                    return;
+                activity.Lifecycle(c => c.OnActivityCreated(activity, null));
+                activity.Resume();
+                top?.Stop();
+                foreach (var old in leaving)
+                    Close(old, false);
+            }
+            if (activity is ILoopActivity)
+            {
+                GameThread.Create(activity, Started);
+                return;
+            }
+            activity.Create();
+            Started();
         });
+
+        internal void Create() => OnCreate(null);
 
         /// <summary>Takes the activity off the stack (pause, stop, destroy); the one below resumes if it was on top.</summary>
         internal static void Close(Activity activity, bool resumeBelow)

@@ -1,5 +1,6 @@
 // Stand-in for Android's main looper: the stand-in device's UI thread, one thread with a work queue and a
-// SynchronizationContext, so that activity callbacks, clicks and async continuations all run on it.
+// SynchronizationContext, so that activity callbacks, clicks and async continuations all run on it. A game loop on the
+// device's game thread runs as the main thread's work too (see GameThread).
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.ExceptionServices;
@@ -14,6 +15,10 @@ namespace Android.StandIn
         static readonly Thread thread = Start();
         static int pending, asyncOperations;
         static long lastWork = Environment.TickCount64;
+        /// <summary>Held by whichever thread does the main thread's work: the main thread, or a game loop between its frames.</summary>
+        internal static readonly object Gate = new object();
+        internal static SynchronizationContext Context => context;
+        internal static int Pending => pending;
 
         static Thread Start()
         {
@@ -22,7 +27,7 @@ namespace Android.StandIn
             return main;
         }
 
-        internal static bool IsMain => Thread.CurrentThread == thread;
+        internal static bool IsMain => Thread.CurrentThread == thread || Monitor.IsEntered(Gate);
 
         internal static void Post(Action action)
         {
@@ -36,18 +41,21 @@ namespace Android.StandIn
             SynchronizationContext.SetSynchronizationContext(context);
             foreach (var action in queue.GetConsumingEnumerable())
             {
-                try
+                lock (Gate)
                 {
-                    action();
-                }
-                catch (Exception e)
-                {
-                    Device.Crashed(e);
-                }
-                finally
-                {
-                    lastWork = Environment.TickCount64;
-                    Interlocked.Decrement(ref pending);
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        Device.Crashed(e);
+                    }
+                    finally
+                    {
+                        lastWork = Environment.TickCount64;
+                        Interlocked.Decrement(ref pending);
+                    }
                 }
             }
         }

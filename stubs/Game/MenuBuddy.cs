@@ -172,6 +172,8 @@ namespace MenuBuddy
         {
             Graphics = new GraphicsDeviceManager(this);
             Content.RootDirectory = "Content";
+            // what MonoGame's Game does on Android, which DesktopGL's does not
+            AndroidGameActivity.Made(this);
         }
 
         public GraphicsDeviceManager Graphics { get; }

@@ -1,6 +1,7 @@
 // Stand-in for the ResolutionBuddy library (not served here): the game draws in a virtual resolution that is
 // scaled to the screen (the device's back buffer, or the screen resolution the game asked for).
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace ResolutionBuddy
 {
@@ -20,8 +21,14 @@ namespace ResolutionBuddy
             screenResolution = screenRes;
             letterbox = letterboxed;
             useDeviceResolution = useDevice;
-            graphics.PreferredBackBufferWidth = screenRes.X;
-            graphics.PreferredBackBufferHeight = screenRes.Y;
+            if (useDevice)
+            {
+                // the device's screen: here the display the game window is on
+                var display = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode;
+                screenResolution = new Point(display.Width, display.Height);
+            }
+            graphics.PreferredBackBufferWidth = screenResolution.X;
+            graphics.PreferredBackBufferHeight = screenResolution.Y;
             graphics.IsFullScreen = fullscreen;
             graphics.ApplyChanges();
         }

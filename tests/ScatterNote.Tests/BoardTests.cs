@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,19 +23,15 @@ using Xunit;
 
 namespace ScatterNote.Tests
 {
-    /// <summary>The one thread all the tests' games run on: MonoGame ties itself to one thread.</summary>
+    /// <summary>Runs on the device's game thread, where the app's games run: MonoGame ties itself to one thread.</summary>
     static class GameThread
     {
-        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
-
-        static GameThread() => new Thread(() => { foreach (var action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true, Name = "game" }.Start();
-
         public static T Run<T>(Func<T> function)
         {
             T result = default;
             ExceptionDispatchInfo error = null;
             using var done = new ManualResetEventSlim();
-            work.Add(() =>
+            Android.StandIn.GameThread.Post(() =>
             {
                 try { result = function(); }
                 catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
@@ -102,7 +97,8 @@ namespace ScatterNote.Tests
             }
         }
 
-        public void Dispose() => GameThread.Run(() => { game.Exit(); game.Dispose(); });
+        // its graphics and window, not the game: a disposed game quits SDL, after which DesktopGL runs no other game
+        public void Dispose() => GameThread.Run(() => { game.Exit(); game.Graphics.Dispose(); ((IDisposable)game.Window).Dispose(); });
 
         void Frames(int count) => GameThread.Run(() => { for (var i = 0; i < count; i++) game.RunOneFrame(); });
 

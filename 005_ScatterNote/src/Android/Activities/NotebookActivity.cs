@@ -126,6 +126,7 @@ namespace ScatterNote.Droid.Activities
                                                contentView,
                                                BaseContext,
                                                new Android.Graphics.Color(AndroidX.Core.Content.ContextCompat.GetColor(this, Resource.Color.primaryLighterColor)));
+                newNavDrawer.Id = Resource.Id.notebook_navdrawer;
                 var archiveButton = newNavDrawer.FindViewById(Resource.Id.notebooknavdrawer_archive);
                 archiveButton.Click += Notebooknavdrawer_archive_Click;
                 var settingsButton = newNavDrawer.FindViewById(Resource.Id.notebooknavdrawer_settings);
@@ -311,8 +312,8 @@ namespace ScatterNote.Droid.Activities
         {
             this.OneWayBind(ViewModel, vm => vm.Notebook.Name, v => v.Toolbar.Title);
             this.OneWayBind(ViewModel, vm => vm.SelectedItem.Name, v => v.quickview_title_edittext.Text);
-            this.OneWayBind(ViewModel, vm => vm.SelectedItem.Description, v => v.quickview_detail_textview.Text, new MobileCore.Core.Converters.NullToStringConverter());
-            this.OneWayBind(ViewModel, vm => vm.SelectedItem.Color, v => v.quickview_color_cardview.CardColor, new StringToColorConverter());
+            this.OneWayBind(ViewModel, vm => vm.SelectedItem.Description, v => v.quickview_detail_textview.Text, null, new MobileCore.Core.Converters.NullToStringConverter());
+            this.OneWayBind(ViewModel, vm => vm.SelectedItem.Color, v => v.quickview_color_cardview.CardColor, null, new StringToColorConverter());
             this.WhenAnyValue(x => x.ViewModel.ShowQuickView)
                 .Subscribe(x => UpdateQuickView(x));
 
@@ -329,12 +330,13 @@ namespace ScatterNote.Droid.Activities
 
             this.OneWayBind(ViewModel, vm => vm.IsBusy, v => v.Toolbar.Spinning);
 
-            this.OneWayBind(ViewModel, vm => vm.TypewriterAvailable, v => v.notebook_scatternote_button.BackgroundColor, new BoolToColorConverter(Resource.Color.accentLightColor, Resource.Color.accentDarkColor));
+            this.OneWayBind(ViewModel, vm => vm.TypewriterAvailable, v => v.notebook_scatternote_button.BackgroundColor, null, new BoolToColorConverter(Resource.Color.accentLightColor, Resource.Color.accentDarkColor));
         }
 
         public void CreateConnectionPopup(ConnectionReactiveModel connection, NoteReactiveModel note1, NoteReactiveModel note2)
         {
             var connectionPopup = new ConnectionPopupWindow(true, connection, note1, note2, ViewModel, null, this, this);
+            connectionPopup.Id = Resource.Id.connection_popup_window;
         }
 
         public override void OnBackPressed()
@@ -343,7 +345,7 @@ namespace ScatterNote.Droid.Activities
             var connectionWindow = FindViewById<BasePopupWindow>(Resource.Id.connection_popup_window);
             var navDrawer = FindViewById<NavDrawer>(Resource.Id.notebook_navdrawer);
 
-            if (ViewModel.CurrentState != ScatterNote.Core.States.Notebook.NotebookState.Idle)
+            if (ViewModel.CurrentState != NotebookState.Normal)
             {
                 ViewModel.CancelScatterNote();
             }
@@ -417,6 +419,7 @@ namespace ScatterNote.Droid.Activities
             if (ViewModel.CanCreateNote())
             {
                 var notePopup = new NotePopupWindow(true, new NoteReactiveModel(), ViewModel, null, this, this);
+                notePopup.Id = Resource.Id.note_popup_window;
             }
         }
 

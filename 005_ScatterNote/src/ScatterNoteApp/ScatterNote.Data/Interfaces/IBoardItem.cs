@@ -2,7 +2,7 @@ using MobileCore.Data.Interfaces;
 
 namespace ScatterNote.Data.Interfaces
 {
-    public interface IBoardItem : INameable, IDescribable, ISelectable
+    public interface IBoardItem : INameable, IDescribable, ISelectable, IColorable
     {
     }
 }
