@@ -2,6 +2,8 @@
 // does on Android, a game made in it gets the view to add to the activity's layout as its View service; here the game
 // draws in its DesktopGL window, and the device runs the activity's OnCreate, which ends in Game.Run(), on its game
 // thread (Android.StandIn.GameThread). The game ends with the activity.
+using System;
+using System.Collections.Generic;
 using Android.App;
 using Android.OS;
 using Android.StandIn;
@@ -11,9 +13,9 @@ namespace Microsoft.Xna.Framework
 {
     public class AndroidGameActivity : Activity, ILoopActivity
     {
-        [System.ThreadStatic]
+        [ThreadStatic]
         static AndroidGameActivity creating;
-        static readonly System.Collections.Generic.List<Game> games = new System.Collections.Generic.List<Game>();
+        static readonly List<Game> games = new List<Game>();
         Game game;
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -26,7 +28,8 @@ namespace Microsoft.Xna.Framework
         /// device's main thread work.</summary>
         internal static void Made(Game game)
         {
-            // a game is never disposed nor finalized here: either quits SDL, and DesktopGL runs no other game after it
+            // every game stays referenced: disposed or finalized, a game quits SDL, after which DesktopGL runs no other
+            // game in the process
             lock (games)
             {
                 games.Add(game);
@@ -51,8 +54,8 @@ namespace Microsoft.Xna.Framework
                 // once its loop ended, its graphics and window go
                 GameThread.Post(() =>
                 {
-                    (game.Services.GetService(typeof(IGraphicsDeviceManager)) as System.IDisposable)?.Dispose();
-                    (game.Window as System.IDisposable)?.Dispose();
+                    (game.Services.GetService(typeof(IGraphicsDeviceManager)) as IDisposable)?.Dispose();
+                    (game.Window as IDisposable)?.Dispose();
                 });
             }
         }

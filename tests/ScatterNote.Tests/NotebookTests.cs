@@ -124,9 +124,12 @@ namespace ScatterNote.Tests
             Do("click Precious");
             Assert.Null(Device.Find("notebook_quickview_view"));
 
-            Do($"click {Spot((At("Gandalf") + At("Bilbo")) / 2)}");
+            var friends = Spot((At("Gandalf") + At("Bilbo")) / 2);
+            Do($"click {friends}");
             Assert.Equal("friends", Text("notebook_quickview_title"));
-            Do("tap notebook_quickview_edit");
+            Do("back");
+            Assert.Equal(("NotebookActivity", null), (Screen, Device.Find("notebook_quickview_view")));
+            Do($"click {friends}", "tap notebook_quickview_edit");
             Assert.Equal("ConnectionActivity", Screen);
 
             Do("back", "doubleclick Precious");
@@ -139,18 +142,20 @@ namespace ScatterNote.Tests
             await OnTheBoard();
             Do("drag 50,50 250,150");
             Assert.Contains(", manual camera\n", Host.Screen());
+            Assert.NotNull(Device.Find("notebook_reset"));
             Do("tap notebook_reset");
             Assert.Contains(", auto camera\n", Host.Screen());
             Assert.Null(Device.Find("notebook_reset"));
 
             var ring = World("Ring");
             Do($"drag Ring {Spot(At("Ring") + new Vector2(0, 200))}");
-            Assert.True(World("Ring").Y - ring.Y > 200);
+            var moved = World("Ring");
+            Assert.True(moved.Y - ring.Y > 200);
 
             Do("back");
             var saved = (await SavedNotes(notes => notes.Single(n => n.Name == "Ring").Y > ring.Y + 200)).Single(n => n.Name == "Ring");
             Assert.Equal("NotebooksActivity", Screen);
-            Assert.True(saved.Y > ring.Y + 200, $"saved at {saved.X},{saved.Y}");
+            Assert.InRange(Vector2.Distance(new Vector2(saved.X, saved.Y), moved), 0, 20);
         }
 
         [Fact]
