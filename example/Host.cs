@@ -154,9 +154,9 @@ namespace ScatterNote.Example
             screen.Append($"board: window {window.Width}x{window.Height} at {window.X},{window.Y}, {(viewModel.Notebook?.ManualCamera == true ? "manual" : "auto")} camera\n");
             foreach (var note in Notes.OrderBy(n => n.Name))
                 screen.Append($"  note \"{note.Name}\" at {Spot(note.Position)}{Selected(note.Selection)}\n");
-            foreach (var connection in Device.Run(() => viewModel.Connections.ToList()))
-                screen.Append($"  connection \"{connection.Name}\": {viewModel.Notes.FirstOrDefault(n => n.Id == connection.Note1Id)?.Name} - {viewModel.Notes.FirstOrDefault(n => n.Id == connection.Note2Id)?.Name}{Selected(connection.Selection)}\n");
-            return screen.ToString();
+            string Name(string note) => viewModel.Notes.FirstOrDefault(n => n.Id == note)?.Name;
+            return screen.Append(Device.Run(() => string.Concat(viewModel.Connections.Select(c =>
+                $"  connection \"{c.Name}\": {Name(c.Note1Id)} - {Name(c.Note2Id)}{Selected(c.Selection)}\n")))).ToString();
         }
 
         static string Selected(SelectionState selection) =>

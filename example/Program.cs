@@ -22,7 +22,7 @@ namespace ScatterNote.Example
                     if (!Host.Execute(line))
                         return;
                 }
-                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is InvalidCastException)
+                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is InvalidCastException || e is System.ComponentModel.Win32Exception)
                 {
                     Console.WriteLine("error: " + e.Message);
                 }
