@@ -16,7 +16,7 @@ namespace ScatterNote.Example
             Environment.SetEnvironmentVariable("SCATTERNOTE_TEXTGENERATOR_URL", generator.Url);
             Console.WriteLine($"[textgenerator] {generator.Url}");
             Host.Launch();
-            Console.Write(Device.Describe());
+            Console.Write(Host.Screen());
             for (var line = Console.ReadLine(); line != null; line = Console.ReadLine())
             {
                 if (Console.IsInputRedirected)
@@ -26,11 +26,11 @@ namespace ScatterNote.Example
                     if (!Host.Execute(line))
                         return;
                 }
-                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is InvalidCastException)
+                catch (Exception e) when (e is ArgumentException || e is InvalidOperationException || e is InvalidCastException || e is System.ComponentModel.Win32Exception)
                 {
                     Console.WriteLine("error: " + e.Message);
                 }
-                Console.Write(Device.Describe());
+                Console.Write(Host.Screen());
             }
         }
     }
