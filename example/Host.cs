@@ -57,7 +57,8 @@ namespace ScatterNote.Example
         /// <summary>Does one command of the user: tap VIEW [N], type VIEW TEXT, ime VIEW, alert BUTTON, back, screen,
         /// offline on|off; false for quit. VIEW is an id name, content description or text; N counts matches from 1.
         /// On the board: click SPOT, doubleclick SPOT, drag SPOT SPOT, hold SPOT SPOT (drag and keep the finger there),
-        /// screenshot FILE; a SPOT is a note's name (in quotes if it has spaces) or x,y in the game window.</summary>
+        /// pinch SPOT N (spread the fingers by N wheel notches, less than 0 to close them), screenshot FILE; a SPOT
+        /// is a note's name (in quotes if it has spaces) or x,y in the game window.</summary>
         public static bool Execute(string command)
         {
             var words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -92,6 +93,14 @@ namespace ScatterNote.Example
                     // a hold is a finger kept still for a second
                     Frames(words[0] == "hold" ? 80 : 2);
                     Release();
+                    return true;
+                case "pinch":
+                    var over = Pixel(Spot(spots[0]));
+                    var bounds = Device.Run(() => Game?.Window.ClientBounds) ?? throw new InvalidOperationException("no board on the screen");
+                    var notches = int.Parse(spots[1]);
+                    Xdotool($"mousemove {bounds.X + over.X} {bounds.Y + over.Y} click --repeat {Math.Abs(notches)} --delay 50 {(notches > 0 ? 4 : 5)}");
+                    Frames(10);
+                    Device.WaitIdle();
                     return true;
                 case "screenshot":
                     var window = Device.Run(() => Game?.Window.ClientBounds) ?? throw new InvalidOperationException("no board on the screen");

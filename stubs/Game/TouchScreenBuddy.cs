@@ -1,6 +1,7 @@
 // Stand-in for the TouchScreenBuddy library (not served here): turns the first finger on MonoGame's touch
 // panel, or the left mouse button on the desktop (DesktopGL feeds no touches), into click, double click,
-// drag, drop and hold events, and the touch panel's pinch gestures into pinch events, in game coordinates.
+// drag, drop and hold events, and the touch panel's pinch gestures (on the desktop, the mouse wheel) into
+// pinch events, in game coordinates.
 using System;
 using System.Collections.Generic;
 using InputHelper;
@@ -32,6 +33,8 @@ namespace TouchScreenBuddy
         float pressTime, stillTime;
         float lastTapTime = float.MinValue;
         Vector2 lastTap;
+        int? wheel;
+        bool wheelPinch;
 
         public TouchManager() => SupportedGestures = GestureType.Tap | GestureType.DoubleTap | GestureType.Hold | GestureType.Pinch | GestureType.PinchComplete;
 
@@ -90,6 +93,15 @@ namespace TouchScreenBuddy
                 {
                     Gestures.Add(new PinchEventArgs(0f, true));
                 }
+            }
+
+            // the desktop has no second finger: a notch of the wheel spreads the fingers by 10
+            var notches = (Mouse.GetState().ScrollWheelValue - (wheel ??= Mouse.GetState().ScrollWheelValue)) / 120f;
+            wheel = Mouse.GetState().ScrollWheelValue;
+            if ((notches != 0 || wheelPinch) && Supports(GestureType.Pinch))
+            {
+                Gestures.Add(new PinchEventArgs(notches * 10f, notches == 0));
+                wheelPinch = notches != 0;
             }
         }
 

@@ -137,7 +137,7 @@ namespace ScatterNote.Tests
         }
 
         [Fact]
-        public async Task DraggingTheBackgroundMakesTheCameraManualUntilResetAndADraggedNoteKeepsItsPlaceWhenTheBoardLeaves()
+        public async Task DraggingTheBackgroundOrPinchingMakesTheCameraManualUntilResetAndADraggedNoteKeepsItsPlaceWhenTheBoardLeaves()
         {
             await OnTheBoard();
             Do("drag 50,50 250,150");
@@ -146,6 +146,8 @@ namespace ScatterNote.Tests
             Do("tap notebook_reset");
             Assert.Contains(", auto camera\n", Host.Screen());
             Assert.Null(Device.Find("notebook_reset"));
+            Do("pinch 300,300 3");
+            Assert.Contains(", manual camera\n", Host.Screen());
 
             var ring = World("Ring");
             Do($"drag Ring {Spot(At("Ring") + new Vector2(0, 200))}");
