@@ -36,22 +36,17 @@ namespace ScatterNote.Example
             return folder;
         }
 
-        /// <summary>As ReactiveUI's Android platform does: main-thread work runs on the device's main thread, at once
-        /// when already there, posted otherwise.</summary>
-        public static void UseMainThreadScheduler() =>
-            RxApp.MainThreadScheduler = new SynchronizationContextScheduler(Device.Run(() => SynchronizationContext.Current), false);
-
         /// <summary>Launches the app as the device does: its Application class (the manifest's, from the [Application]
         /// attribute), OnCreate, then the launcher activity; returns when the device is idle.</summary>
-        public static Application Launch()
+        public static void Launch()
         {
-            UseMainThreadScheduler();
-            var app = Device.Launch(typeof(SplashActivity).Assembly.GetTypes()
-                .Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null));
+            // as ReactiveUI's Android platform does: main-thread work runs on the device's main thread, at once when
+            // already there, posted otherwise
+            RxApp.MainThreadScheduler = new SynchronizationContextScheduler(Device.Run(() => SynchronizationContext.Current), false);
+            Device.Launch(typeof(SplashActivity).Assembly.GetTypes().Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null));
             // the splash screen routes from a thread-pool task, which the device's idle wait does not see
             SpinWait.SpinUntil(() => !(Device.Current is SplashActivity), 10000);
             Device.WaitIdle();
-            return app;
         }
 
         /// <summary>Does one command of the user: tap VIEW [N], type VIEW TEXT, ime VIEW, alert BUTTON, back, screen,
@@ -96,14 +91,14 @@ namespace ScatterNote.Example
                     return true;
                 case "pinch":
                     var over = Pixel(Spot(spots[0]));
-                    var bounds = Device.Run(() => Game?.Window.ClientBounds) ?? throw new InvalidOperationException("no board on the screen");
+                    var bounds = Window();
                     var notches = int.Parse(spots[1]);
                     Xdotool($"mousemove {bounds.X + over.X} {bounds.Y + over.Y} click --repeat {Math.Abs(notches)} --delay 50 {(notches > 0 ? 4 : 5)}");
                     Frames(10);
                     Device.WaitIdle();
                     return true;
                 case "screenshot":
-                    var window = Device.Run(() => Game?.Window.ClientBounds) ?? throw new InvalidOperationException("no board on the screen");
+                    var window = Window();
                     Run("import", $"-window root -crop {window.Width}x{window.Height}+{window.X}+{window.Y} {rest}");
                     return true;
                 case null:
@@ -159,7 +154,7 @@ namespace ScatterNote.Example
             var viewModel = Device.Run(() => Game?.ViewModel);
             if (viewModel == null)
                 return screen.ToString();
-            var window = Device.Run(() => Game.Window.ClientBounds);
+            var window = Window();
             screen.Append($"board: window {window.Width}x{window.Height} at {window.X},{window.Y}, {(viewModel.Notebook?.ManualCamera == true ? "manual" : "auto")} camera\n");
             foreach (var note in Notes.OrderBy(n => n.Name))
                 screen.Append($"  note \"{note.Name}\" at {Spot(note.Position)}{Selected(note.Selection)}\n");
@@ -183,12 +178,15 @@ namespace ScatterNote.Example
             return notes.Count == 1 ? notes[0].Position : throw new ArgumentException($"no note '{spot}' on the board");
         }
 
+        /// <summary>The board's game window on the X display.</summary>
+        static Rectangle Window() => Device.Run(() => Game?.Window.ClientBounds) ?? throw new InvalidOperationException("no board on the screen");
+
         static Point Pixel(Vector2 spot) => new Point((int)Math.Round(spot.X), (int)Math.Round(spot.Y));
 
         /// <summary>The finger goes down at a spot of the game window; where, in the window's pixels.</summary>
         static Point Press(Vector2 spot)
         {
-            var window = Device.Run(() => Game?.Window.ClientBounds) ?? throw new InvalidOperationException("no board on the screen");
+            var window = Window();
             var pixel = Pixel(spot);
             Xdotool($"mousemove {window.X + pixel.X} {window.Y + pixel.Y} mousedown 1");
             Frames(3);

@@ -187,7 +187,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public LinearLayoutManager(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context) { }
 
-        public int Orientation { get; set; }
+        public int Orientation { get; }
 
         public override RecyclerView.LayoutParams GenerateDefaultLayoutParams() =>
             new RecyclerView.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);

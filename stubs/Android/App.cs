@@ -41,7 +41,7 @@ namespace Android.App
     {
         internal static Application Current;
         internal readonly List<IActivityLifecycleCallbacks> Lifecycle = new List<IActivityLifecycleCallbacks>();
-        readonly List<IComponentCallbacks> components = new List<IComponentCallbacks>();
+        readonly List<IComponentCallbacks2> components = new List<IComponentCallbacks2>();
 
         public Application()
         {
@@ -57,22 +57,18 @@ namespace Android.App
         {
         }
 
-        public virtual void OnLowMemory()
-        {
-        }
-
         public virtual void OnTrimMemory([GeneratedEnum] TrimMemory level)
         {
         }
 
         public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => Lifecycle.Add(callback);
 
-        public void RegisterComponentCallbacks(IComponentCallbacks callback) => components.Add(callback);
+        public void RegisterComponentCallbacks(IComponentCallbacks2 callback) => components.Add(callback);
 
         /// <summary>No activity is left on screen: the app's UI is hidden.</summary>
         internal void UiHidden()
         {
-            foreach (var callback in components.OfType<IComponentCallbacks2>().ToList())
+            foreach (var callback in components.ToList())
                 callback.OnTrimMemory(TrimMemory.UiHidden);
         }
 
@@ -113,7 +109,6 @@ namespace Android.App
         public Window Window { get; }
         public Intent Intent { get; private set; }
         public View CurrentFocus { get; internal set; }
-        public bool IsFinishing { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -161,13 +156,7 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
 
-        public void RunOnUiThread(Action action)
-        {
-            if (Looper.IsMain)
-                action();
-            else
-                Looper.Post(action);
-        }
+        public void RunOnUiThread(Action action) => Looper.Invoke(action);
 
         public void StartActivityForResult(Intent intent, int requestCode) => Start(intent, this, requestCode);
 
@@ -178,11 +167,7 @@ namespace Android.App
         }
 
         /// <summary>Closes the activity after the current work of the main thread, from any thread.</summary>
-        public void Finish()
-        {
-            IsFinishing = true;
-            Looper.Post(() => Close(this, true));
-        }
+        public void Finish() => Looper.Post(() => Close(this, true));
 
         internal static void Start(Intent intent, Activity from, int requestCode) => Looper.Post(() =>
         {
@@ -282,20 +267,20 @@ namespace Android.App
     {
         /// <summary>The dialogs on screen, the top one last.</summary>
         internal static readonly List<AlertDialog> Open = new List<AlertDialog>();
-        readonly List<(string text, EventHandler<DialogClickEventArgs> handler, int which)> buttons =
-            new List<(string, EventHandler<DialogClickEventArgs>, int)>();
+        readonly List<(string text, EventHandler<DialogClickEventArgs> handler)> buttons = new List<(string, EventHandler<DialogClickEventArgs>)>();
 
-        // what the host reads to print the dialog
         public string Title { get; private set; }
         public string Message { get; private set; }
-        public IEnumerable<string> Buttons => buttons.Select(b => b.text);
 
         public void Show()
         {
             lock (Open)
                 Open.Add(this);
-            Console.WriteLine($"[alert] {Title}: {Message} [{string.Join("] [", Buttons)}]");
+            Console.WriteLine($"[alert] {this}");
         }
+
+        /// <summary>The dialog as the host prints it: title, message and buttons.</summary>
+        public override string ToString() => $"{Title}: {Message} [{string.Join("] [", buttons.Select(b => b.text))}]";
 
         public void Dismiss()
         {
@@ -307,7 +292,7 @@ namespace Android.App
         {
             var button = buttons.First(b => b.text == text);
             Dismiss();
-            button.handler?.Invoke(this, new DialogClickEventArgs(button.which));
+            button.handler?.Invoke(this, new DialogClickEventArgs());
         }
 
         public class Builder : Java.Lang.Object
@@ -332,13 +317,13 @@ namespace Android.App
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                dialog.buttons.Add((text, handler, -1));
+                dialog.buttons.Add((text, handler));
                 return this;
             }
 
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                dialog.buttons.Add((text, handler, -2));
+                dialog.buttons.Add((text, handler));
                 return this;
             }
 

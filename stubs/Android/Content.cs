@@ -72,17 +72,11 @@ namespace Android.Content
 
         public string GetStringExtra(string name) => extras.TryGetValue(name, out var value) ? value : null;
 
-        public ActivityFlags Flags { get; set; }
+        internal ActivityFlags Flags { get; private set; }
 
         public Intent AddFlags(ActivityFlags flags)
         {
             Flags |= flags;
-            return this;
-        }
-
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
             return this;
         }
     }
@@ -96,12 +90,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 
     public enum TrimMemory
@@ -109,12 +97,7 @@ namespace Android.Content
         UiHidden = 20,
     }
 
-    public interface IComponentCallbacks
-    {
-        void OnLowMemory();
-    }
-
-    public interface IComponentCallbacks2 : IComponentCallbacks
+    public interface IComponentCallbacks2
     {
         void OnTrimMemory([GeneratedEnum] TrimMemory level);
     }
@@ -124,14 +107,10 @@ namespace Android.Content.PM
 {
     public enum Permission
     {
-        Denied = -1,
-        Granted = 0,
     }
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
     }
 }

@@ -23,15 +23,12 @@ namespace Android.StandIn
         /// <summary>Exceptions nothing caught on the main thread (an app crash on Android).</summary>
         public static List<Exception> Errors { get; } = new List<Exception>();
 
-        public static Application App => Application.Current;
         public static Activity Current => Run(() => Activity.Top);
         public static IReadOnlyList<Activity> Activities => Run(() => Activity.Stack.ToList());
         public static IReadOnlyList<AlertDialog> Alerts => Run(() => AlertDialog.Open.ToList());
         public static IReadOnlyList<string> Toasts => Toast.Shown;
         public static IReadOnlyList<Uri> Browsed => Browser.Opened;
         public static IReadOnlyList<ShareTextRequest> Shared => Share.Requests;
-        public static bool KeyboardShown => InputMethodManager.Shown;
-        public static bool Busy => AndHUD.Shared.Showing;
 
         public static bool Offline
         {
@@ -41,7 +38,7 @@ namespace Android.StandIn
 
         /// <summary>Starts an app: its Application (made through its (IntPtr, JniHandleOwnership) constructor),
         /// OnCreate, then the MainLauncher activity of its assembly; waits until the device is idle.</summary>
-        public static Application Launch(Type applicationType)
+        public static void Launch(Type applicationType)
         {
             Run(() =>
             {
@@ -53,15 +50,6 @@ namespace Android.StandIn
                     .Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)));
             });
             WaitIdle();
-            return App;
-        }
-
-        /// <summary>Starts an activity (in the launched app, or in a plain Application); waits until idle.</summary>
-        public static Activity Start(Type activityType)
-        {
-            Run(() => (Application.Current ??= new Application()).StartActivity(new Intent(Application.Current, activityType)));
-            WaitIdle();
-            return Current;
         }
 
         public static void Run(Action action) => Looper.Run(action);
@@ -73,10 +61,9 @@ namespace Android.StandIn
             return result;
         }
 
-        /// <summary>Waits until the main thread has nothing queued or running and nothing was posted for the
-        /// settle time; false if that did not happen within the timeout.</summary>
-        public static bool WaitIdle(int settleMilliseconds = 100, int timeoutMilliseconds = 10000) =>
-            Looper.WaitIdle(settleMilliseconds, timeoutMilliseconds);
+        /// <summary>Waits until the main thread has nothing queued or running and nothing was posted for a tenth of a
+        /// second (ten seconds at most).</summary>
+        public static void WaitIdle() => Looper.WaitIdle();
 
         /// <summary>A shown view of the current screen by its id name, content description or text; the index-th
         /// where several match.</summary>
@@ -87,8 +74,7 @@ namespace Android.StandIn
         /// <summary>Taps the view; as a touch on Android, it goes up to the first parent that takes clicks.</summary>
         public static void Tap(View view) => Act(() =>
         {
-            if (!view.IsShown || !view.Enabled)
-                throw new InvalidOperationException($"{Describe(view)} is not shown or not enabled.");
+            Usable(view);
             for (var target = view; target != null && !target.PerformClick(); target = target.Parent)
             {
             }
@@ -97,8 +83,7 @@ namespace Android.StandIn
         /// <summary>Taps the text field (focus, keyboard) and types its new text.</summary>
         public static void Type(EditText view, string text) => Act(() =>
         {
-            if (!view.IsShown || !view.Enabled)
-                throw new InvalidOperationException($"{Describe(view)} is not shown or not enabled.");
+            Usable(view);
             view.RequestFocus();
             InputMethodManager.Shown = true;
             view.Text = text;
@@ -118,6 +103,13 @@ namespace Android.StandIn
             WaitIdle();
         }
 
+        /// <summary>A finger can reach the view: it is shown and enabled.</summary>
+        static void Usable(View view)
+        {
+            if (!view.IsShown || !view.Enabled)
+                throw new InvalidOperationException($"{Describe(view)} is not shown or not enabled.");
+        }
+
         /// <summary>The screen as text: the current activity, its shown views (those with an id or text; images by
         /// drawable name, card and background colours) and what stands over them.</summary>
         public static string Describe() => Run(() =>
@@ -125,10 +117,10 @@ namespace Android.StandIn
             var screen = new StringBuilder($"screen: {Activity.Top?.GetType().Name ?? "(none)"}\n");
             Describe(Activity.Top?.FindViewById(Android.Resource.Id.Content), 1, screen);
             foreach (var alert in AlertDialog.Open)
-                screen.Append($"alert: {alert.Title}: {alert.Message} [{string.Join("] [", alert.Buttons)}]\n");
-            if (Busy)
+                screen.Append($"alert: {alert}\n");
+            if (AndHUD.Shared.Showing)
                 screen.Append("busy\n");
-            if (KeyboardShown)
+            if (InputMethodManager.Shown)
                 screen.Append("keyboard\n");
             return screen.ToString();
         });

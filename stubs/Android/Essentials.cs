@@ -13,26 +13,17 @@ namespace Xamarin.Essentials
 {
     public static class MainThread
     {
-        public static bool IsMainThread => Looper.IsMain;
-
-        public static void BeginInvokeOnMainThread(Action action)
-        {
-            if (IsMainThread)
-                action();
-            else
-                Looper.Post(action);
-        }
+        public static void BeginInvokeOnMainThread(Action action) => Looper.Invoke(action);
     }
 
     public enum BrowserLaunchMode
     {
         SystemPreferred,
-        External,
     }
 
     public static class Browser
     {
-        public static List<Uri> Opened { get; } = new List<Uri>();
+        internal static readonly List<Uri> Opened = new List<Uri>();
 
         public static Task OpenAsync(Uri uri, BrowserLaunchMode launchMode)
         {
@@ -51,7 +42,7 @@ namespace Xamarin.Essentials
 
     public static class Share
     {
-        public static List<ShareTextRequest> Requests { get; } = new List<ShareTextRequest>();
+        internal static readonly List<ShareTextRequest> Requests = new List<ShareTextRequest>();
 
         public static Task RequestAsync(ShareTextRequest request)
         {
@@ -69,11 +60,8 @@ namespace Xamarin.Essentials
 
     public enum NetworkAccess
     {
-        Unknown,
-        None,
-        Local,
-        ConstrainedInternet,
-        Internet,
+        None = 1,
+        Internet = 4,
     }
 
     public static class Connectivity

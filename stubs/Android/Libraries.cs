@@ -35,11 +35,9 @@ namespace Supercharge
         public ShimmerLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
         protected ShimmerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        internal bool Shimmering { get; private set; }
+        public void StartShimmerAnimation() { }
 
-        public void StartShimmerAnimation() => Shimmering = true;
-
-        public void StopShimmerAnimation() => Shimmering = false;
+        public void StopShimmerAnimation() { }
     }
 }
 

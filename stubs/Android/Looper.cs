@@ -36,6 +36,15 @@ namespace Android.StandIn
             queue.Add(action);
         }
 
+        /// <summary>Runs the action at once when on the main thread, else posts it there.</summary>
+        internal static void Invoke(Action action)
+        {
+            if (IsMain)
+                action();
+            else
+                Post(action);
+        }
+
         static void Loop()
         {
             SynchronizationContext.SetSynchronizationContext(context);
@@ -82,20 +91,15 @@ namespace Android.StandIn
             error?.Throw();
         }
 
-        /// <summary>Idle: nothing queued, no async void handler of the main thread still running, and nothing
-        /// posted for the settle time (work awaited on the thread pool posts its continuation back here).</summary>
-        internal static bool WaitIdle(int settleMilliseconds, int timeoutMilliseconds)
+        /// <summary>Waits, ten seconds at most, until idle: nothing queued, no async void handler of the main thread still
+        /// running, and nothing posted for a tenth of a second (work awaited on the thread pool posts its continuation back here).</summary>
+        internal static void WaitIdle()
         {
             if (IsMain)
                 throw new InvalidOperationException("The main thread cannot wait for itself.");
-            var deadline = Environment.TickCount64 + timeoutMilliseconds;
-            while (Environment.TickCount64 < deadline)
-            {
-                if (pending == 0 && asyncOperations == 0 && Environment.TickCount64 - lastWork >= settleMilliseconds)
-                    return true;
+            var deadline = Environment.TickCount64 + 10000;
+            while (Environment.TickCount64 < deadline && (pending != 0 || asyncOperations != 0 || Environment.TickCount64 - lastWork < 100))
                 Thread.Sleep(5);
-            }
-            return false;
         }
 
         sealed class MainContext : SynchronizationContext

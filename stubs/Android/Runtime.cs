@@ -7,7 +7,6 @@ namespace Android.Runtime
     {
         DoNotTransfer = 0,
         TransferLocalRef = 1,
-        TransferGlobalRef = 2,
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.Field)]
@@ -26,12 +25,10 @@ namespace Android.Runtime
 
         public RegisterAttribute(string name, string signature, string connector) : this(name)
         {
-            Signature = signature;
             Connector = connector;
         }
 
         public string Name { get; }
-        public string Signature { get; set; }
         public string Connector { get; set; }
         public bool DoNotGenerateAcw { get; set; }
     }

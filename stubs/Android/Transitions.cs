@@ -11,7 +11,6 @@ namespace Android.Transitions
     public enum FadingMode
     {
         In = 1,
-        Out = 2,
     }
 
     public class Transition : Java.Lang.Object

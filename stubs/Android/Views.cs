@@ -134,8 +134,6 @@ namespace Android.Views
         /// <summary>Visible, with all its parents, in an activity's window.</summary>
         public bool IsShown => visibility == ViewStates.Visible && (Parent?.IsShown ?? Host != null);
 
-        public bool IsFocused => Owner?.CurrentFocus == this;
-
         public IBinder WindowToken => Owner?.Window;
 
         /// <summary>The activity whose content holds the view.</summary>
@@ -170,7 +168,7 @@ namespace Android.Views
 
         public void ClearFocus()
         {
-            if (IsFocused)
+            if (Owner?.CurrentFocus == this)
                 Owner.CurrentFocus = null;
         }
 
@@ -264,7 +262,6 @@ namespace Android.Views.InputMethods
 {
     public enum ImeAction
     {
-        Unspecified = 0,
         Next = 5,
         Done = 6,
     }

@@ -1,5 +1,5 @@
 // Stand-in for Android.Widget and Android.Text (Mono.Android): the widgets as plain views that keep their
-// text, colours and images; toasts are recorded and printed.
+// text and images; toasts are recorded and printed.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -71,14 +71,12 @@ namespace Android.Widget
         }
 
         public ImeAction ImeOptions { get; set; }
-        internal InputTypes InputType { get; private set; }
-        internal Color? TextColor { get; private set; }
 
-        public void SetTextColor(Color color) => TextColor = color;
+        public void SetTextColor(Color color) { }
 
-        public void SetTextColor(ColorStateList colors) => TextColor = new Color(colors.DefaultColor);
+        public void SetTextColor(ColorStateList colors) { }
 
-        public void SetRawInputType(InputTypes type) => InputType = type;
+        public void SetRawInputType(InputTypes type) { }
 
         public void SetOnEditorActionListener(IOnEditorActionListener listener) => editorActionListener = listener;
 
@@ -99,10 +97,9 @@ namespace Android.Widget
     {
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        internal int Selection { get; private set; }
         internal override bool Focusable => true;
 
-        public void SetSelection(int index) => Selection = index;
+        public void SetSelection(int index) { }
     }
 
     public class Button : TextView
@@ -119,17 +116,15 @@ namespace Android.Widget
         protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         internal int Image { get; private set; }
-        internal Color? ColorFilter { get; private set; }
 
         public void SetImageResource(int resId) => Image = resId;
 
-        public void SetColorFilter(Color color) => ColorFilter = color;
+        public void SetColorFilter(Color color) { }
     }
 
     public enum ToastLength
     {
         Short = 0,
-        Long = 1,
     }
 
     public class Toast : Java.Lang.Object

@@ -9,14 +9,7 @@ namespace GameTimer
         /// <summary>Seconds that passed in the last update.</summary>
         public float TimeDelta { get; private set; }
 
-        /// <summary>Seconds since the clock started.</summary>
-        public float CurrentTime { get; private set; }
-
-        public void Update(GameTime gameTime)
-        {
-            TimeDelta = (float)gameTime.ElapsedGameTime.TotalSeconds;
-            CurrentTime += TimeDelta;
-        }
+        public void Update(GameTime gameTime) => TimeDelta = (float)gameTime.ElapsedGameTime.TotalSeconds;
     }
 
     public class CountdownTimer

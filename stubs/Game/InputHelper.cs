@@ -40,16 +40,10 @@ namespace InputHelper
 
     public class DropEventArgs : EventArgs
     {
-        public DropEventArgs(Vector2 start, Vector2 drop, MouseButton button)
-        {
-            Start = start;
-            Drop = drop;
-            Button = button;
-        }
+        public DropEventArgs(Vector2 start, Vector2 drop, MouseButton button) => Drop = drop;
 
-        public Vector2 Start { get; }
+        /// <summary>Where the finger left the screen.</summary>
         public Vector2 Drop { get; }
-        public MouseButton Button { get; }
     }
 
     public class HoldEventArgs : EventArgs

@@ -13,7 +13,9 @@ namespace RandomExtensions
         {
             var letters = new char[random.Next(minLength, maxLength + 1)];
             for (var i = 0; i < letters.Length; i++)
+            {
                 letters[i] = (char)('a' + random.Next(26));
+            }
             return new string(letters);
         }
     }

@@ -7,7 +7,6 @@ namespace StateMachineBuddy
 {
     public class StateChangeEventArgs : EventArgs
     {
-        public int OldState { get; set; }
         public int NewState { get; set; }
     }
 
@@ -17,19 +16,13 @@ namespace StateMachineBuddy
 
         public int CurrentState { get; private set; }
         public int PrevState { get; private set; }
-        public int LastMessage { get; private set; }
-        public Type StatesEnum { get; private set; }
-        public Type MessagesEnum { get; private set; }
 
         public event EventHandler<StateChangeEventArgs> StateChangedEvent;
 
         public void Set(Type statesEnum, Type messagesEnum, int initialState = 0, int initialMessage = 0)
         {
-            StatesEnum = statesEnum;
-            MessagesEnum = messagesEnum;
             entries.Clear();
             CurrentState = PrevState = initialState;
-            LastMessage = initialMessage;
         }
 
         public void SetEntry(int state, int message, int nextState) => entries[(state, message)] = nextState;
@@ -37,12 +30,13 @@ namespace StateMachineBuddy
         /// <summary>Moves to the state set for this message in the current state; false where none is set.</summary>
         public virtual bool SendStateMessage(int message)
         {
-            LastMessage = message;
             if (!entries.TryGetValue((CurrentState, message), out var next))
+            {
                 return false;
+            }
             PrevState = CurrentState;
             CurrentState = next;
-            StateChangedEvent?.Invoke(this, new StateChangeEventArgs { OldState = PrevState, NewState = next });
+            StateChangedEvent?.Invoke(this, new StateChangeEventArgs { NewState = next });
             return true;
         }
     }

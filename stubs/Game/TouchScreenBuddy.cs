@@ -96,8 +96,9 @@ namespace TouchScreenBuddy
             }
 
             // the desktop has no second finger: a notch of the wheel spreads the fingers by 10
-            var notches = (Mouse.GetState().ScrollWheelValue - (wheel ??= Mouse.GetState().ScrollWheelValue)) / 120f;
-            wheel = Mouse.GetState().ScrollWheelValue;
+            var scroll = Mouse.GetState().ScrollWheelValue;
+            var notches = (scroll - (wheel ?? scroll)) / 120f;
+            wheel = scroll;
             if ((notches != 0 || wheelPinch) && Supports(GestureType.Pinch))
             {
                 Gestures.Add(new PinchEventArgs(notches * 10f, notches == 0));
