@@ -6,23 +6,18 @@ values/public.xml fixes an id (<public type="layout" name="x" id="0x7f0b003a"/>)
 import os, re, sys
 import xml.etree.ElementTree as ET
 
-ANDROID = '{http://schemas.android.com/apk/res/android}'
 TYPES = {'attr': (0x01, 'Attribute'), 'drawable': (0x02, 'Drawable'), 'color': (0x06, 'Color'),
          'dimen': (0x07, 'Dimension'), 'id': (0x0a, 'Id'), 'layout': (0x0b, 'Layout'),
-         'menu': (0x0c, 'Menu'), 'string': (0x10, 'String'), 'style': (0x11, 'Style')}
+         'menu': (0x0c, 'Menu'), 'string': (0x10, 'String')}
 
 def collect(resdir, names, styleables, pinned):
     found = {t: set() for t in TYPES}
     for folder in sorted(os.listdir(resdir)):
         kind = folder.split('-')[0]
         for file in sorted(os.listdir(os.path.join(resdir, folder))):
-            path, stem = os.path.join(resdir, folder, file), file.split('.')[0]
-            if kind in ('layout', 'menu', 'drawable'):
-                found[kind].add(stem)
-            if not file.endswith('.xml'):
-                continue
-            root = ET.parse(path).getroot()
+            root = ET.parse(os.path.join(resdir, folder, file)).getroot()
             if kind in ('layout', 'menu'):
+                found[kind].add(file.split('.')[0])
                 for el in root.iter():
                     for value in el.attrib.values():
                         m = re.fullmatch(r'@\+id/(\w+)', value)

@@ -53,8 +53,7 @@ namespace Akavache
         JsonSerializerSettings Settings => new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.Auto,
-            DateTimeZoneHandling = BlobCache.ForcedDateTimeKind == DateTimeKind.Utc ? DateTimeZoneHandling.Utc
-                : BlobCache.ForcedDateTimeKind == DateTimeKind.Local ? DateTimeZoneHandling.Local : DateTimeZoneHandling.RoundtripKind,
+            DateTimeZoneHandling = BlobCache.ForcedDateTimeKind == DateTimeKind.Utc ? DateTimeZoneHandling.Utc : DateTimeZoneHandling.RoundtripKind,
         };
 
         public FileBlobCache(string path)

@@ -16,7 +16,6 @@ namespace Ninject
         public bool LoadExtensions { get; set; } = true;
     }
 
-    [AttributeUsage(AttributeTargets.Constructor | AttributeTargets.Property | AttributeTargets.Field)]
     public class InjectAttribute : Attribute
     {
     }
@@ -134,10 +133,9 @@ namespace Ninject
 
         object Create(Type type)
         {
-            // as Ninject: an [Inject] constructor first, then the one with the most parameters the kernel can resolve
+            // as Ninject: the constructor with the most parameters the kernel can resolve
             var constructor = type.GetConstructors(MemberFlags)
-                .OrderByDescending(c => c.IsDefined(typeof(InjectAttribute), true))
-                .ThenByDescending(c => c.GetParameters().Length)
+                .OrderByDescending(c => c.GetParameters().Length)
                 .FirstOrDefault(c => c.GetParameters().All(p => CanResolve(p.ParameterType)))
                 ?? throw new ActivationException($"Error activating {type.Name}: no constructor can be resolved.");
             var instance = constructor.Invoke(constructor.GetParameters().Select(p => Resolve(p.ParameterType)).ToArray());

@@ -26,12 +26,9 @@ namespace Firebase.Auth
 {
     public class FirebaseAuthException : Exception
     {
-        public FirebaseAuthException(string errorCode, string message) : base(message)
+        public FirebaseAuthException(string message) : base(message)
         {
-            ErrorCode = errorCode;
         }
-
-        public string ErrorCode { get; }
     }
 
     public class FirebaseUser
@@ -101,7 +98,7 @@ namespace Firebase.Auth
         }
 
         static FirebaseUser Existing(Table table, string email) => Find(table, email)
-            ?? throw new FirebaseAuthException("ERROR_USER_NOT_FOUND", "There is no user record corresponding to this identifier. The user may have been deleted.");
+            ?? throw new FirebaseAuthException("There is no user record corresponding to this identifier. The user may have been deleted.");
 
         public FirebaseUser CurrentUser => Use(t => t.Users.FirstOrDefault(u => u.Uid == t.SignedIn), false);
 
@@ -111,7 +108,7 @@ namespace Firebase.Auth
         public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password) => Task.FromResult(Use(t =>
         {
             if (Find(t, email) != null)
-                throw new FirebaseAuthException("ERROR_EMAIL_ALREADY_IN_USE", "The email address is already in use by another account.");
+                throw new FirebaseAuthException("The email address is already in use by another account.");
             var user = Add(t, email);
             t.PasswordHashes[user.Uid] = Hash(user.Uid, password);
             return SignIn(t, user);
@@ -121,7 +118,7 @@ namespace Firebase.Auth
         {
             var user = Existing(t, email);
             if (!t.PasswordHashes.TryGetValue(user.Uid, out var hash) || hash != Hash(user.Uid, password))
-                throw new FirebaseAuthException("ERROR_WRONG_PASSWORD", "The password is invalid or the user does not have a password.");
+                throw new FirebaseAuthException("The password is invalid or the user does not have a password.");
             return SignIn(t, user);
         }));
 

@@ -139,7 +139,7 @@ namespace Plugin.CloudFirestore
             {
                 foreach (var (field, descending) in orders)
                 {
-                    var order = Compare(a.Data[field], b.Data[field]);
+                    var order = ((JValue)a.Data[field]).CompareTo((JValue)b.Data[field]);
                     if (order != 0)
                         return descending ? -order : order;
                 }
@@ -147,30 +147,6 @@ namespace Plugin.CloudFirestore
                 return orders.Count > 0 && orders[orders.Count - 1].descending ? -byId : byId;
             });
             return Task.FromResult(new QuerySnapshot(documents));
-        }
-
-        /// <summary>Firestore's value order: null, booleans, numbers, dates, strings.</summary>
-        static int Compare(JToken a, JToken b)
-        {
-            int Rank(JToken t) => t.Type switch
-            {
-                JTokenType.Null => 0,
-                JTokenType.Boolean => 1,
-                JTokenType.Integer or JTokenType.Float => 2,
-                JTokenType.Date => 3,
-                JTokenType.String => 4,
-                _ => 5,
-            };
-            var rank = Rank(a).CompareTo(Rank(b));
-            if (rank != 0 || a.Type == JTokenType.Null)
-                return rank;
-            return Rank(a) switch
-            {
-                1 => a.Value<bool>().CompareTo(b.Value<bool>()),
-                2 => a.Value<double>().CompareTo(b.Value<double>()),
-                3 => a.Value<DateTime>().CompareTo(b.Value<DateTime>()),
-                _ => string.CompareOrdinal(a.ToString(), b.ToString()),
-            };
         }
     }
 

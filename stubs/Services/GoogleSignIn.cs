@@ -15,33 +15,25 @@ namespace Android.Gms.Auth.Api.SignIn
     {
         public static GoogleSignInOptions DefaultSignIn { get; } = new GoogleSignInOptions();
 
-        internal string ServerClientId;
-
         public class Builder : Java.Lang.Object
         {
-            readonly GoogleSignInOptions options = new GoogleSignInOptions();
-
             public Builder(GoogleSignInOptions options)
             {
             }
 
-            public Builder RequestIdToken(string serverClientId)
-            {
-                options.ServerClientId = serverClientId;
-                return this;
-            }
+            public Builder RequestIdToken(string serverClientId) => this;
 
             public Builder RequestEmail() => this;
 
-            public GoogleSignInOptions Build() => options;
+            public GoogleSignInOptions Build() => new GoogleSignInOptions();
         }
     }
 
     public class GoogleSignInClient : Java.Lang.Object
     {
-        internal GoogleSignInClient(Activity activity, GoogleSignInOptions options)
+        internal GoogleSignInClient(Activity activity)
         {
-            SignInIntent = new Intent(activity, typeof(SignInHubActivity)).PutExtra(SignInHubActivity.ClientId, options.ServerClientId);
+            SignInIntent = new Intent(activity, typeof(SignInHubActivity));
         }
 
         public Intent SignInIntent { get; }
@@ -49,33 +41,29 @@ namespace Android.Gms.Auth.Api.SignIn
 
     public class GoogleSignInAccount : Java.Lang.Object
     {
-        public string Id { get; set; }
-        public string Email { get; set; }
         public string IdToken { get; set; }
     }
 
     public static class GoogleSignIn
     {
-        public static GoogleSignInClient GetClient(Activity activity, GoogleSignInOptions options) => new GoogleSignInClient(activity, options);
+        public static GoogleSignInClient GetClient(Activity activity, GoogleSignInOptions options) => new GoogleSignInClient(activity);
 
         public static Task<GoogleSignInAccount> GetSignedInAccountFromIntentAsync(Intent data) =>
-            Task.FromResult(JsonConvert.DeserializeObject<GoogleSignInAccount>(data.GetStringExtra(SignInHubActivity.Account)));
+            Task.FromResult(new GoogleSignInAccount { IdToken = data.GetStringExtra(SignInHubActivity.IdToken) });
     }
 
     /// <summary>Google's account chooser: the device has one Google account, which it signs in with and returns.</summary>
     public class SignInHubActivity : Activity
     {
-        internal const string ClientId = "client_id", Account = "googleSignInAccount";
-        public const string DeviceAccount = "scatternote.user@gmail.com", DeviceAccountId = "110248495921238986420";
+        internal const string IdToken = "idToken";
+        public const string DeviceAccount = "scatternote.user@gmail.com";
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            var token = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(
-                new { sub = DeviceAccountId, email = DeviceAccount, aud = Intent.GetStringExtra(ClientId) })));
-            var account = new GoogleSignInAccount { Id = DeviceAccountId, Email = DeviceAccount, IdToken = token };
+            var token = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { email = DeviceAccount })));
             Console.WriteLine($"[google] signed in as {DeviceAccount}");
-            SetResult(Result.Ok, new Intent().PutExtra(Account, JsonConvert.SerializeObject(account)));
+            SetResult(Result.Ok, new Intent().PutExtra(IdToken, token));
             Finish();
         }
     }
@@ -85,8 +73,7 @@ namespace Plugin.GoogleClient
 {
     public static class GoogleClientManager
     {
-        /// <summary>Completes a login the plugin started itself; the app signs in through GoogleSignIn's client,
-        /// so nothing of the plugin's is waiting.</summary>
+        /// <summary>The app signs in through GoogleSignIn's client, so no login of the plugin's is waiting.</summary>
         public static void OnAuthCompleted(int requestCode, Result resultCode, Intent data)
         {
         }
@@ -95,10 +82,8 @@ namespace Plugin.GoogleClient
 
 namespace Plugin.GoogleClient.Shared
 {
+    // MemAuthService names this namespace and none of its types
     public class GoogleUser
     {
-        public string Id { get; set; }
-        public string Email { get; set; }
-        public string IdToken { get; set; }
     }
 }

@@ -22,15 +22,12 @@ namespace TextGenerator
 
         public string Url { get; }
 
-        public TextGeneratorServer(int port = 0)
+        public TextGeneratorServer()
         {
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
             Url = $"http://127.0.0.1:{port}/api/text-generator";
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
@@ -69,7 +66,7 @@ namespace TextGenerator
         }
 
         /// <summary>Continues the seed by walking the chain of its own words, joined where the chain ends.</summary>
-        public string Write(string seed)
+        string Write(string seed)
         {
             var words = Regex.Matches(seed, @"[\w'-]+").Select(m => m.Value).ToList();
             if (words.Count == 0)
@@ -94,12 +91,5 @@ namespace TextGenerator
         }
 
         public void Dispose() => listener.Close();
-
-        static void Main(string[] args)
-        {
-            using var server = new TextGeneratorServer(args.Length > 0 ? int.Parse(args[0]) : 0);
-            Console.WriteLine(server.Url);
-            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
-        }
     }
 }

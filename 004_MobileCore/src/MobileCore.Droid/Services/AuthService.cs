@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Gms.Auth.Api.SignIn;
 using Firebase.Auth;
-using Microsoft.AppCenter;
 using MobileCore.Core.Services;
 using MobileCore.Core.Services.Interfaces;
 using Xamarin.Essentials;
@@ -66,7 +65,6 @@ namespace MobileCore.Droid.Services
         {
             CheckConnection();
             await auth.SignInWithCredentialAsync(GoogleAuthProvider.GetCredential(token, null));
-            AppCenter.SetUserId(UserId);
             OnLoggedIn?.Invoke(this, EventArgs.Empty);
         }
 

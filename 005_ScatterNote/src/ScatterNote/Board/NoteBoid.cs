@@ -82,9 +82,9 @@ namespace ScatterNote.Board
 			this.SelectionStateMachine = new SelectionStateMachine();
 
 			// color
-			this.OneWayBind(ViewModel, vm => vm.Color, v => v.BackgroundColor, vmToViewConverterOverride: new MonoGameColorConverter());
+			this.OneWayBind(ViewModel, vm => vm.Color, v => v.BackgroundColor, null, new MonoGameColorConverter());
 			// textcolor
-			this.OneWayBind(ViewModel, vm => vm.Color, v => v.TextColor, vmToViewConverterOverride: new NoteTitleConverter());
+			this.OneWayBind(ViewModel, vm => vm.Color, v => v.TextColor, null, new NoteTitleConverter());
 
 			// selection
 			this.WhenAnyValue(x => x.ViewModel.Selection)

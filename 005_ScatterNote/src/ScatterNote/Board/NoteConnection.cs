@@ -112,7 +112,7 @@ namespace ScatterNote.Board
 			this.SelectionStateMachine = new SelectionStateMachine();
 
 			// color
-			this.OneWayBind(ViewModel, vm => vm.Color, v => v.BackgroundColor, vmToViewConverterOverride: new ColorConverterWithAlpha(BoardColorConstants.ConnectionAlpha));
+			this.OneWayBind(ViewModel, vm => vm.Color, v => v.BackgroundColor, null, new ColorConverterWithAlpha(BoardColorConstants.ConnectionAlpha));
 
 			// selection
 			this.WhenAnyValue(x => x.ViewModel.Selection)

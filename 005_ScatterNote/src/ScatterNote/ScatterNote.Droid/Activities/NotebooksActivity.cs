@@ -29,7 +29,6 @@ using ScatterNote.Data.ReactiveModels;
 using ScatterNote.Droid.Controls.Popups;
 using ScatterNote.Droid.Controls.RecyclerViews.Notebooks;
 
-
 namespace ScatterNote.Droid.Activities
 {
     [Activity(Label = "@string/app_name", Theme = "@style/AppTheme")]
