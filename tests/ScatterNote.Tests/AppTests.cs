@@ -13,8 +13,6 @@ using MobileCore.Core.Services;
 using MobileCore.Core.Services.Interfaces;
 using ReactiveUI;
 using ScatterNote.Core.Services;
-using ScatterNote.Data.DataStores;
-using ScatterNote.Data.Models;
 using ScatterNote.Example;
 using SQLite;
 using Xunit;
@@ -48,17 +46,19 @@ namespace ScatterNote.Tests
 
         static string Screen => Device.Current.GetType().Name;
 
-        static string Text(string view) => ((TextView)Device.Find(view)).Text;
+        static string Text(string view, int n = 0) => ((TextView)Device.Find(view, n)).Text;
 
         static string Error(string textLayout) => ((TextInputLayout)Device.Find(textLayout)).Error;
 
         static string Alert => string.Join(", ", Device.Alerts.Select(a => $"{a.Title}: {a.Message}"));
 
-        static void Account(string email, string password, bool signedIn = false)
+        /// <summary>Launches the app on a device where frodo@shire.me (password ring123) has an account, signed in or out.</summary>
+        static void LaunchWithAccount(bool signedIn = false)
         {
-            FirebaseAuth.Instance.CreateUserWithEmailAndPasswordAsync(email, password);
+            FirebaseAuth.Instance.CreateUserWithEmailAndPasswordAsync("frodo@shire.me", "ring123");
             if (!signedIn)
                 FirebaseAuth.Instance.SignOut();
+            Host.Launch();
         }
 
         [Fact]
@@ -99,8 +99,7 @@ namespace ScatterNote.Tests
         [Fact]
         public void SignInRefusesAWrongPasswordAndOpensNotebooksWithTheRightOne()
         {
-            Account("frodo@shire.me", "ring123");
-            Host.Launch();
+            LaunchWithAccount();
             Do("back", "tap start_signin_button", "type signin_email_edittext frodo@shire.me", "type signin_password_edittext ring", "tap login_sign_in_button");
             Assert.Equal("Unable to log in: The password is invalid or the user does not have a password.", Alert);
 
@@ -111,8 +110,7 @@ namespace ScatterNote.Tests
         [Fact]
         public void ForgotPasswordSendsTheResetMailAndOkCloses()
         {
-            Account("frodo@shire.me", "ring123");
-            Host.Launch();
+            LaunchWithAccount();
             Do("back", "tap start_signin_button", "tap login_forgot_password", "tap forgot_password_send_email");
             Assert.Equal("Email address is a required field", Error("forgot_password_email_textlayout"));
 
@@ -137,9 +135,7 @@ namespace ScatterNote.Tests
         [Fact]
         public async Task AccountSettingsShowsNoDatesWhileUnpaidAndSignsOutClearingLocalData()
         {
-            Account("frodo@shire.me", "ring123", signedIn: true);
-            Host.Launch();
-            await DependencyContainer.Get<IDataStore>().AddNotebook(new NotebookModel { Name = "LotR", Updated = DateTime.Now });
+            await SignedInWithANotebook();
             Do("tap toolbar_left_Button", "tap notebooksnavdrawer_accountsettings");
             Assert.Equal(("N/A", "N/A"), (Text("account_settings_purchase_text"), Text("account_settings_expiration_text")));
 
@@ -157,8 +153,7 @@ namespace ScatterNote.Tests
         [InlineData("frodo@shire.me", "ring123", false, true, "Connection Required")]
         public async Task AuthRefusesUnknownUsersDuplicateAccountsAndNoConnection(string email, string password, bool create, bool offline, string message)
         {
-            Account("frodo@shire.me", "ring123");
-            Host.Launch();
+            LaunchWithAccount();
             var auth = DependencyContainer.Get<IAuthService>();
             Device.Offline = offline;
 

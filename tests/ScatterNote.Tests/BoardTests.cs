@@ -1,24 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using InputHelper;
 using Microsoft.Xna.Framework;
 using MobileCore.Core.Container;
-using MobileCore.Core.Helpers;
-using MobileCore.Core.Routing;
-using MobileCore.Core.Services;
-using MobileCore.Core.Services.Interfaces;
 using ResolutionBuddy;
 using ScatterNote.Board;
 using ScatterNote.Core.Routing.Parameters;
-using ScatterNote.Core.Services;
 using ScatterNote.Core.ViewModels.Notebook;
-using ScatterNote.Data.DataStores;
 using ScatterNote.Data.Models;
-using ScatterNote.Data.Repositories;
 using Xunit;
 
 namespace ScatterNote.Tests
@@ -45,9 +37,9 @@ namespace ScatterNote.Tests
         public static void Run(Action action) => Run(() => { action(); return 0; });
     }
 
-    public class BoardTests : IDisposable
+    /// <summary>The notebook's game on its own, on the data store with a notebook: Gandalf and Bilbo connected, the Ring apart.</summary>
+    public class BoardTests : StoreTests, IDisposable
     {
-        readonly Fakes.Errors errors = new Fakes.Errors();
         readonly List<string> askedToConnect = new List<string>();
         readonly NotebookViewModel notebook;
         readonly NotebookGame game;
@@ -55,22 +47,6 @@ namespace ScatterNote.Tests
 
         public BoardTests()
         {
-            // the data store as DataTests builds it, with a notebook: Gandalf and Bilbo connected, the Ring apart
-            BootStrapper.Initialize(new List<IBaseContainerModule> { new ContainerModule(new AppNameService()) }, "ScatterNote");
-            var auth = new MemAuthService();
-            DependencyContainer.BindInstance<IAuthService>(auth);
-            DependencyContainer.BindInstance<IErrorService>(errors);
-            DependencyContainer.BindInstance<IRouter>(new Fakes.Router());
-            DependencyContainer.BindInstance<ISubscriptionService>(new Fakes.Unpaid());
-            var sql = new SqlRepository("");
-            var firestore = new FirestoreRepository();
-            DependencyContainer.BindInstance<IRepository>(firestore);
-            sql.Clear();
-            sql.Initialize();
-            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "firestore.json"));
-            var store = new SqlFirestoreDataStore(sql, firestore, auth);
-            DependencyContainer.BindInstance<IDataStore>(store);
-
             var lotr = new NotebookModel { Name = "LotR", Color = "6 36 105 255", Updated = DateTime.Now };
             store.AddNotebook(lotr).Wait();
             NoteModel Note(string name, float x, float y, string color)
@@ -92,9 +68,7 @@ namespace ScatterNote.Tests
             Frames(1);
             board = GameThread.Run(() => game.ScreenManager.FindScreens<BoardView>().Single());
             for (var i = 0; i < 300 && (GameThread.Run(() => Boids().Count) < 3 || notebook.Connections.Count < 1); i++)
-            {
                 Frames(1);
-            }
         }
 
         // its graphics and window, not the game: a disposed game quits SDL, after which DesktopGL runs no other game

@@ -4,12 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using MobileCore.Core.Container;
-using MobileCore.Core.Helpers;
-using MobileCore.Core.Routing;
 using MobileCore.Core.Services;
 using MobileCore.Core.Services.Interfaces;
 using Plugin.CloudFirestore;
-using ScatterNote.Core.Services;
 using ScatterNote.Core.ViewModels;
 using ScatterNote.Data.DataStores;
 using ScatterNote.Data.Models;
@@ -19,31 +16,36 @@ using Xunit;
 
 namespace ScatterNote.Tests
 {
-    public class DataTests
+    /// <summary>The data store as the app joins it, on a fresh local database and an empty Firestore for each test.</summary>
+    public abstract class StoreTests
     {
-        readonly MemAuthService auth = new MemAuthService();
-        readonly Fakes.Errors errors = new Fakes.Errors();
-        readonly SqlRepository sql = new SqlRepository("");
-        readonly FirestoreRepository firestore = new FirestoreRepository();
-        readonly SqlFirestoreDataStore store;
+        protected readonly MemAuthService auth = new MemAuthService();
+        protected readonly Fakes.Errors errors = new Fakes.Errors();
+        protected readonly SqlRepository sql = new SqlRepository("");
+        protected readonly FirestoreRepository firestore = new FirestoreRepository();
+        protected readonly SqlFirestoreDataStore store;
+
+        protected StoreTests()
+        {
+            Fakes.Container(auth, new Fakes.Router());
+            DependencyContainer.BindInstance<IErrorService>(errors);
+            DependencyContainer.BindInstance<ISubscriptionService>(new Fakes.Unpaid());
+            DependencyContainer.BindInstance<IRepository>(firestore);
+            sql.Clear();
+            sql.Initialize();
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "firestore.json"));
+            store = new SqlFirestoreDataStore(sql, firestore, auth);
+            DependencyContainer.BindInstance<IDataStore>(store);
+        }
+    }
+
+    /// <summary>The data store's two sides, offline and online, and the lists built on them.</summary>
+    public class DataTests : StoreTests
+    {
         readonly List<string> listed = new List<string>();
 
         public DataTests()
         {
-            BootStrapper.Initialize(new List<IBaseContainerModule> { new ContainerModule(new AppNameService()) }, "ScatterNote");
-            DependencyContainer.BindInstance<IAuthService>(auth);
-            DependencyContainer.BindInstance<IErrorService>(errors);
-            DependencyContainer.BindInstance<IRouter>(new Fakes.Router());
-            DependencyContainer.BindInstance<ISubscriptionService>(new Fakes.Unpaid());
-            DependencyContainer.BindInstance<IRepository>(firestore);
-
-            // a fresh local database and an empty Firestore for each test
-            sql.Clear();
-            sql.Initialize();
-            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "firestore.json"));
-
-            store = new SqlFirestoreDataStore(sql, firestore, auth);
-            DependencyContainer.BindInstance<IDataStore>(store);
             store.WhenGetNotebooks.Subscribe(notebooks => listed.Add(string.Join(", ", notebooks.Select(x => x.Name))));
         }
 

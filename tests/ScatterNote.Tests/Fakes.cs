@@ -1,20 +1,26 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using MobileCore.Core.Container;
+using MobileCore.Core.Helpers;
 using MobileCore.Core.Routing;
 using MobileCore.Core.Services.Interfaces;
 using MobileCore.Data;
+using ScatterNote.Core.Services;
 
 namespace ScatterNote.Tests
 {
-    /// <summary>Test doubles for the parts a test leaves out.</summary>
+    /// <summary>Test doubles for the parts a test leaves out, and the container they go in.</summary>
     public static class Fakes
     {
-        public class AppNames : IAppNameService
+        /// <summary>MobileCore's container with the app's names, the given auth and router.</summary>
+        public static void Container(IAuthService auth, IRouter router)
         {
-            public string AppName => "ScatterNote";
-            public string Terms => "https://terms";
-            public string PrivacyPolicy => "https://privacy";
+            BootStrapper.Initialize(new List<IBaseContainerModule> { new ContainerModule(new AppNameService()) }, "ScatterNote");
+            DependencyContainer.BindInstance(auth);
+            DependencyContainer.BindInstance(router);
         }
 
         public class Router : IRouter
@@ -51,19 +57,16 @@ namespace ScatterNote.Tests
             public Task<bool> Purchase(string id) => Task.FromResult(false);
         }
     }
-}
 
-namespace ScatterNote.Tests
-{
     static class TestDevice
     {
         /// <summary>Every test run gets a fresh data folder for the stand-in device (its HOME).</summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
+        [ModuleInitializer]
         internal static void UseFreshDataFolder()
         {
-            var folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "scatternote-tests-" + Guid.NewGuid().ToString("N"));
+            var folder = Path.Combine(Path.GetTempPath(), "scatternote-tests-" + Guid.NewGuid().ToString("N"));
             // .NET finds the Personal folder (the app's data folder) as HOME/Documents, and only where it exists
-            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(folder, "Documents"));
+            Directory.CreateDirectory(Path.Combine(folder, "Documents"));
             Environment.SetEnvironmentVariable("HOME", folder);
         }
     }

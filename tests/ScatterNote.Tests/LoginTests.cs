@@ -1,10 +1,7 @@
-using System.Collections.Generic;
 using System.Linq;
 using MobileCore.Core.Container;
 using MobileCore.Core.Helpers;
-using MobileCore.Core.Routing;
 using MobileCore.Core.Services;
-using MobileCore.Core.Services.Interfaces;
 using MobileCore.Core.ViewModels;
 using Xunit;
 
@@ -12,15 +9,14 @@ using Xunit;
 
 namespace ScatterNote.Tests
 {
+    /// <summary>The sign-in and help view models and their busy state, on a router that records where they go.</summary>
     public class LoginTests
     {
         readonly Fakes.Router router = new Fakes.Router();
 
         public LoginTests()
         {
-            BootStrapper.Initialize(new List<IBaseContainerModule> { new ContainerModule(new Fakes.AppNames()) }, "ScatterNote");
-            DependencyContainer.BindInstance<IAuthService>(new MemAuthService());
-            DependencyContainer.BindInstance<IRouter>(router);
+            Fakes.Container(new MemAuthService(), router);
         }
 
         [Theory]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Graphics;
@@ -9,9 +8,6 @@ using Android.StandIn;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using MobileCore.Core.Container;
-using MobileCore.Core.Helpers;
-using MobileCore.Core.Routing;
 using MobileCore.Core.Services;
 using MobileCore.Core.Services.Interfaces;
 using MobileCore.Core.ViewModels;
@@ -84,9 +80,7 @@ namespace ScatterNote.Tests
 
         public MobileCoreDroidTests()
         {
-            BootStrapper.Initialize(new List<IBaseContainerModule> { new ContainerModule(new Fakes.AppNames()) }, "ScatterNote");
-            DependencyContainer.BindInstance<IAuthService>(new MemAuthService());
-            DependencyContainer.BindInstance<IRouter>(new Fakes.Router());
+            Fakes.Container(new MemAuthService(), new Fakes.Router());
             Device.Launch(typeof(TestApp));
             activity = (TestActivity)Device.Current;
         }

@@ -24,8 +24,7 @@ namespace ScatterNote.Tests
         /// <summary>A signed-in user's notebook: Bilbo - Ring - Frodo connected in a row, Gandalf apart.</summary>
         static async Task<(NotebookModel notebook, NoteModel[] notes, ConnectionModel[] connections)> LotR()
         {
-            Account("frodo@shire.me", "ring123", signedIn: true);
-            Host.Launch();
+            LaunchWithAccount(signedIn: true);
             var store = DependencyContainer.Get<IDataStore>();
             var lotr = new NotebookModel { Name = "LotR", Updated = DateTime.Now };
             await store.AddNotebook(lotr);

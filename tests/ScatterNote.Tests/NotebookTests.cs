@@ -27,8 +27,7 @@ namespace ScatterNote.Tests
         /// more notes along the bottom.</summary>
         async Task OnTheBoard(int more = 0)
         {
-            Account("frodo@shire.me", "ring123", signedIn: true);
-            Host.Launch();
+            LaunchWithAccount(signedIn: true);
             var store = DependencyContainer.Get<IDataStore>();
             var lotr = new NotebookModel { Name = "LotR", Color = "6 36 105 255", Updated = DateTime.Now };
             await store.AddNotebook(lotr);
@@ -64,7 +63,7 @@ namespace ScatterNote.Tests
             T[] online = null;
             for (var tries = 0; tries < 50; tries++, await Task.Delay(100))
             {
-                online = (await get(DependencyContainer.Get<IRepository>())).OrderBy(x => x.Name).ToArray();
+                online = (await get(Firestore)).OrderBy(x => x.Name).ToArray();
                 var local = (await get(new SqlRepository(""))).OrderBy(x => x.Name).ToArray();
                 if (until(online) && online.Select(key).SequenceEqual(local.Select(key)))
                     break;

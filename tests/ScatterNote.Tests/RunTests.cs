@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.StandIn;
 using MobileCore.Core.Container;
-using MobileCore.Data;
 using ScatterNote.Core.Routing.Parameters;
 using ScatterNote.Core.ViewModels.Notebook;
 using ScatterNote.Data.DataStores;

@@ -10,7 +10,6 @@ using RevenueCat.Android;
 using ScatterNote.Data;
 using ScatterNote.Data.DataStores;
 using ScatterNote.Data.Models;
-using ScatterNote.Data.Repositories;
 using ScatterNote.Example;
 using Xunit;
 
@@ -27,8 +26,7 @@ namespace ScatterNote.Tests
         /// <summary>A signed-in user whose notebook was made on an earlier run.</summary>
         static async Task SignedInWithANotebook()
         {
-            Account("frodo@shire.me", "ring123", signedIn: true);
-            Host.Launch();
+            LaunchWithAccount(signedIn: true);
             await DependencyContainer.Get<IDataStore>().AddNotebook(new NotebookModel { Name = "LotR", Updated = DateTime.Now });
             Device.Reset();
             Host.Launch();
@@ -37,8 +35,7 @@ namespace ScatterNote.Tests
         [Fact]
         public async Task NotebooksAreCreatedOpenedEditedFavouredAndListedAfterARestartOffline()
         {
-            Account("frodo@shire.me", "ring123", signedIn: true);
-            Host.Launch();
+            LaunchWithAccount(signedIn: true);
             Do("tap notebooks_create_fab", "type createnote_titlebar_edittext Trips", "tap createnote_selectcolor_button", "tap blue", "tap createnote_create_button");
             Assert.Equal("NotebookActivity", Screen);
 
@@ -48,7 +45,7 @@ namespace ScatterNote.Tests
 
             Do("tap Edit", "type createnote_titlebar_edittext Travel", "tap createnote_create_button", "tap Favorite");
             Assert.Equal(new[] { "Travel" }, Listed);
-            var saved = Assert.Single(await DependencyContainer.Get<IRepository>().GetNotebooks());
+            var saved = Assert.Single(await Firestore.GetNotebooks());
             Assert.Equal(("Travel", true, "51 168 199 255"), (saved.Name, saved.Favorite, saved.Color));
 
             Device.Reset();
@@ -76,8 +73,8 @@ namespace ScatterNote.Tests
             Assert.Equal("Subscription Required: Creating more new notebooks requires a Premium subscription.", Alert);
 
             Do("alert View Subscription Offers");
-            Assert.Equal(new[] { "$2.99", "$14.99", "$24.99" }, Enumerable.Range(0, 3).Select(i => ((TextView)Device.Find("subscription_price", i)).Text));
-            Assert.Equal("$2.08/month", ((TextView)Device.Find("subscription_pricepermonth", 2)).Text);
+            Assert.Equal(new[] { "$2.99", "$14.99", "$24.99" }, Enumerable.Range(0, 3).Select(i => Text("subscription_price", i)));
+            Assert.Equal("$2.08/month", Text("subscription_pricepermonth", 2));
             Assert.False(Device.Find("subscription_continue_button").Enabled);
 
             Do("tap 6");
@@ -115,8 +112,7 @@ namespace ScatterNote.Tests
         [Fact]
         public void HelpScreensStepThroughTheirSlidesAndDoneOrSkipCloseThem()
         {
-            Account("frodo@shire.me", "ring123", signedIn: true);
-            Host.Launch();
+            LaunchWithAccount(signedIn: true);
             Do("tap toolbar_left_Button", "tap notebooksnavdrawer_help");
             Assert.Contains("[notebooksfab]", Device.Describe());
             var titles = Enumerable.Range(0, 6).Select(i => { var title = Text("intro_title"); Do(i < 5 ? "tap next" : "tap done"); return title; }).ToList();
