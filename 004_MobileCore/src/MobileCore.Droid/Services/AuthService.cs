@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Gms.Auth.Api.SignIn;
 using Firebase.Auth;
+using Microsoft.AppCenter;
 using MobileCore.Core.Services;
 using MobileCore.Core.Services.Interfaces;
 using Xamarin.Essentials;
@@ -65,6 +66,8 @@ namespace MobileCore.Droid.Services
         {
             CheckConnection();
             await auth.SignInWithCredentialAsync(GoogleAuthProvider.GetCredential(token, null));
+            // the email screens' view models give AppCenter the user; the Google path's does not
+            AppCenter.SetUserId(UserId);
             OnLoggedIn?.Invoke(this, EventArgs.Empty);
         }
 
