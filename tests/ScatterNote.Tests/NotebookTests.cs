@@ -47,6 +47,14 @@ namespace ScatterNote.Tests
             Device.Reset();
             Host.Launch();
             Do("tap LotR");
+            // the camera fits the notes for a second or so after the board opens: a finger waits till they stand still
+            for (var tries = 0; tries < 20; tries++)
+            {
+                var before = Host.Notes.ToDictionary(n => n.Name, n => n.Position);
+                Thread.Sleep(250);
+                if (Host.Notes.All(n => Vector2.Distance(n.Position, before[n.Name]) < 10))
+                    break;
+            }
         }
 
         static Vector2 At(string note) => Host.Notes.Single(n => n.Name == note).Position;
