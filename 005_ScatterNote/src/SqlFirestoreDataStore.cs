@@ -139,7 +139,7 @@ namespace ScatterNote.Data.DataStores
                     // Now compare the notebooks and see if we need to update caches / online
                     foreach (var firestoreNotebook in firestoreNotebooks)
                     {
-                        var cachedNotebook = cachedNotebooks.FirstOrDefault(x => x.Id == firestoreNotebook.Id);
+                        var cachedNotebook = cachedNotebooks?.FirstOrDefault(x => x.Id == firestoreNotebook.Id);
                         await PropogateNotebookChanges(cachedNotebook, firestoreNotebook);
                     }
                 }
@@ -264,9 +264,9 @@ namespace ScatterNote.Data.DataStores
                 }
 
                 // Now compare the notes and see if we need to update caches / online
-                foreach (var firestoreNote in firestoreNotes)
+                foreach (var firestoreNote in firestoreNotes ?? Enumerable.Empty<INote>())
                 {
-                    var cachedNote = cachedNotes.FirstOrDefault(x => x.Id == firestoreNote.Id);
+                    var cachedNote = cachedNotes?.FirstOrDefault(x => x.Id == firestoreNote.Id);
                     await PropogateNoteChanges(notebookId, cachedNote, firestoreNote);
                 }
             }
@@ -505,9 +505,9 @@ namespace ScatterNote.Data.DataStores
                 }
 
                 // Now compare the connections and see if we need to update caches / online
-                foreach (var item in firestore)
+                foreach (var item in firestore ?? Enumerable.Empty<IConnection>())
                 {
-                    var cachedItem = cached.FirstOrDefault(x => x.Id == item.Id);
+                    var cachedItem = cached?.FirstOrDefault(x => x.Id == item.Id);
                     await PropogateConnectionChanges(notebookId, cachedItem, item);
                 }
             }
@@ -659,6 +659,10 @@ namespace ScatterNote.Data.DataStores
                 await FirestoreRepository.AddConnectionDetail(connectionDetail);
             }
             catch (NoInternetException) { }
+            catch (Exception ex)
+            {
+                errorService.ReportError(ex);
+            }
 
             await SqlRepository.AddConnectionDetail(connectionDetail);
         }

@@ -47,6 +47,9 @@ namespace AndroidX.Fragment.App
 {
     public class Fragment : Java.Lang.Object
     {
+        /// <summary>What the fragment is made with; kept when Android makes the fragment anew.</summary>
+        public Bundle Arguments { get; set; }
+
         public virtual void OnCreate(Bundle savedInstanceState)
         {
         }

@@ -34,6 +34,11 @@ namespace Android.Content.Res
         public string GetString(int index) => ResourceTable.Text(values[index]);
 
         public Color GetColor(int index, Color defValue) => values[index] == null ? defValue : ResourceTable.Color(values[index]);
+
+        /// <summary>Gives the array back; nothing is pooled here.</summary>
+        public void Recycle()
+        {
+        }
     }
 
     public class ColorStateList : Java.Lang.Object

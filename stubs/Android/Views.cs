@@ -106,6 +106,11 @@ namespace Android.Views
         {
         }
 
+        /// <summary>The view was taken off the screen (removed from its parent).</summary>
+        protected internal virtual void OnDetachedFromWindow()
+        {
+        }
+
         public Context Context { get; }
         public Resources Resources => Resources.Shared;
         public int Id { get; set; } = -1;
@@ -229,7 +234,10 @@ namespace Android.Views
         public void RemoveView(View view)
         {
             if (children.Remove(view))
+            {
                 view.Parent = null;
+                view.OnDetachedFromWindow();
+            }
         }
 
         public void RemoveAllViews()

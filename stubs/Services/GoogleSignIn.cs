@@ -48,8 +48,11 @@ namespace Android.Gms.Auth.Api.SignIn
     {
         public static GoogleSignInClient GetClient(Activity activity, GoogleSignInOptions options) => new GoogleSignInClient(activity);
 
+        /// <summary>The account the sign-in screen handed back; with none (the user backed out) the task fails.</summary>
         public static Task<GoogleSignInAccount> GetSignedInAccountFromIntentAsync(Intent data) =>
-            Task.FromResult(new GoogleSignInAccount { IdToken = data.GetStringExtra(SignInHubActivity.IdToken) });
+            data?.GetStringExtra(SignInHubActivity.IdToken) is string token
+                ? Task.FromResult(new GoogleSignInAccount { IdToken = token })
+                : Task.FromException<GoogleSignInAccount>(new Java.Lang.Throwable("Google sign-in was cancelled"));
     }
 
     /// <summary>Google's account chooser: the device has one Google account, which it signs in with and returns.</summary>

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
 using Android.Gms.Auth.Api.SignIn;
 using Android.StandIn;
 using Android.Widget;
@@ -11,6 +13,7 @@ using Google.Android.Material.TextField;
 using MobileCore.Core.Container;
 using MobileCore.Core.Services;
 using MobileCore.Core.Services.Interfaces;
+using MobileCore.Droid.Services;
 using ReactiveUI;
 using ScatterNote.Core.Services;
 using ScatterNote.Example;
@@ -126,7 +129,14 @@ namespace ScatterNote.Tests
         public void GoogleSignInSignsInTheDevicesAccount()
         {
             Host.Launch();
-            Do("back", "tap start_googlesignin_button");
+            Do("back");
+            // the user backs out of Google's sign-in screen
+            var start = Device.Current;
+            Device.Run(() => start.StartActivityForResult(new Intent(start, typeof(Activity)), AuthService.GoogleSignInRequestCode));
+            Do("back");
+            Assert.Equal(("StartActivity", "Unable to log in: Google sign-in was cancelled"), (Screen, Alert));
+
+            Do("alert Ok", "tap start_googlesignin_button");
 
             Assert.Equal("NotebooksActivity", Screen);
             Assert.Equal(SignInHubActivity.DeviceAccount, FirebaseAuth.Instance.CurrentUser.Email);

@@ -104,6 +104,15 @@ namespace ScatterNote.Tests
         }
 
         [Fact]
+        public void ANoteFlickedAgainBeforeItsFlickEndsComesToRest()
+        {
+            // as connecting two notes and at once taking the connection off flicks them twice
+            GameThread.Run(() => { Boid("Ring").Flick(new Vector2(1, 1), 500); Boid("Ring").Flick(new Vector2(1, 1), 500); });
+            Frames(240);
+            Assert.True(GameThread.Run(() => Boid("Ring").Speed) < 20);
+        }
+
+        [Fact]
         public void AClickOnANoteSelectsIt()
         {
             var ring = OnScreen("Ring");

@@ -106,7 +106,6 @@ namespace ScatterNote.Tests
             await store.AddNotebook(new NotebookModel { Name = "Mine", Updated = DateTime.Now });
 
             auth.Logout();
-            auth.IsLoggedIn = true;
             await auth.Login("frodo@shire.me", "secret", null);
 
             Assert.Empty(await sql.GetNotebooks());

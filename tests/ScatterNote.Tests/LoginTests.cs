@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using MobileCore.Core.Container;
 using MobileCore.Core.Helpers;
@@ -51,6 +53,18 @@ namespace ScatterNote.Tests
 
             intro.NextSlide();
             Assert.Equal((3, "Login"), (intro.CurrentSlide, router.Navigated.Single()));
+        }
+
+        [Fact]
+        public void AModuleThatFailsToLoadStopsTheBuildWithItsOwnError()
+        {
+            var error = Assert.Throws<InvalidOperationException>(() => BootStrapper.Initialize(new List<IBaseContainerModule> { new Unloadable() }, "ScatterNote"));
+            Assert.Equal("no settings", error.Message);
+        }
+
+        class Unloadable : BaseContainerModule
+        {
+            public override void Load() => throw new InvalidOperationException("no settings");
         }
 
         [Fact]

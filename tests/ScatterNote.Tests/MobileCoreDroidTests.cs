@@ -128,6 +128,19 @@ namespace ScatterNote.Tests
         }
 
         [Fact]
+        public void AHelpSlideMadeAnewAsAndroidDoesShowsTheSameSlide()
+        {
+            var slide = new HelpSlide("Create Notebooks", "Tap + to start one", new Color(6, 36, 105), 0);
+            // on rotation or restore Android makes the fragment with its parameterless constructor and the arguments it kept
+            var remade = (HelpSlide)Activator.CreateInstance(typeof(HelpSlide));
+            remade.Arguments = slide.Arguments;
+
+            var view = Device.Run(() => remade.OnCreateView(LayoutInflater.From(activity), null, null));
+
+            Assert.Equal(("Create Notebooks", "Tap + to start one"), (view.FindViewById<TextView>(Resource.Id.intro_title).Text, view.FindViewById<TextView>(Resource.Id.intro_text).Text));
+        }
+
+        [Fact]
         public void TypingReachesTheViewModelAndTheViewModelReachesTheField()
         {
             Device.Type(activity.Email, "frodo@shire.me");

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,6 +13,7 @@ using ScatterNote.Data.DataStores;
 using ScatterNote.Data.Models;
 using ScatterNote.Data.Repositories;
 using ScatterNote.Example;
+using SQLite;
 using Xunit;
 
 namespace ScatterNote.Tests
@@ -112,6 +114,22 @@ namespace ScatterNote.Tests
             Assert.Equal(new[] { "Bilbo", "Frodo", "Gandalf" }, board.Notes.Select(x => x.Name));
             Assert.Empty(board.Connections);
             Assert.Empty(await Firestore.GetConnections(lotr.Id));
+        }
+
+        [Theory]
+        [InlineData("Note")]
+        [InlineData("Connection")]
+        public async Task AScreenWhoseNewDetailCannotBeSavedStaysOpen(string screen)
+        {
+            var (_, notes, connections) = await LotR();
+            // the local database fails: the table the new detail goes to is gone
+            using (var db = new SQLiteConnection(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ScatterNote.db")))
+                db.Execute($"drop table {screen}Detail");
+
+            Open(screen, screen == "Note" ? new NoteParameters(notes[0].Id) : new ConnectionParameters(connections[0].Id));
+
+            Assert.Equal(screen + "Activity", Screen);
+            Assert.Empty(Device.Errors);
         }
 
         [Fact]

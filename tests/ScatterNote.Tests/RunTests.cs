@@ -1,9 +1,13 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.StandIn;
 using MobileCore.Core.Container;
+using ScatterNote.Droid.Activities;
 using ScatterNote.Core.Routing.Parameters;
 using ScatterNote.Core.ViewModels.Notebook;
 using ScatterNote.Data.DataStores;
@@ -87,6 +91,33 @@ namespace ScatterNote.Tests
 
             Assert.Equal(NotebookState.Normal, board.CurrentState);
             Assert.Equal("Bilbo:Unselected Ring:Unselected Frodo:Unselected Gandalf:Unselected found:Unselected carries:Unselected", Selections(board));
+        }
+
+        [Fact]
+        public async Task TheGeneratorAddsNoTextWhenTheServiceRefuses()
+        {
+            // a text service that answers with an error status, as on a rate limit
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+            probe.Stop();
+            using var service = new HttpListener { Prefixes = { url } };
+            service.Start();
+            _ = Task.Run(async () =>
+            {
+                var context = await service.GetContextAsync();
+                context.Response.StatusCode = 429;
+                await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes("{\"status\":\"Too many requests\"}"));
+                context.Response.Close();
+            });
+            Environment.SetEnvironmentVariable("SCATTERNOTE_TEXTGENERATOR_URL", url);
+            var (lotr, notes, connections) = await LotR();
+
+            Open("TextGenerator", new TextGeneratorParameters(lotr.Id, new[] { new NoteSequenceItem { Note1 = notes[0], Note2 = notes[1], Connection = connections[0] } }));
+            Assert.True(SpinWait.SpinUntil(() => !((TextGeneratorActivity)Device.Current).ViewModel.IsBusy, 10000));
+            Device.WaitIdle();
+
+            Assert.Equal("", Text("textgenerator_text_textlayout"));
         }
 
         [Fact]

@@ -6,16 +6,21 @@ using AndroidX.Fragment.App;
 
 namespace MobileCore.Droid.Activities {
     public class HelpSlide : Fragment {
-        string Title { get; set; }
-        string Text { get; set; }
-        Android.Graphics.Color Background { get; set; }
-        int ImageResource { get; set; }
+        string Title => Arguments.GetString(nameof(Title));
+        string Text => Arguments.GetString(nameof(Text));
+        Android.Graphics.Color Background => new Android.Graphics.Color(Arguments.GetInt(nameof(Background)));
+        int ImageResource => Arguments.GetInt(nameof(ImageResource));
+
+        // Android makes the slide anew (rotation, restore) with this constructor and the arguments it kept
+        public HelpSlide() : base() {
+        }
 
         public HelpSlide(string title, string text, Android.Graphics.Color color, int imageResource) : base() {
-            Title = title;
-            Text = text;
-            Background = color;
-            ImageResource = imageResource;
+            Arguments = new Bundle();
+            Arguments.PutString(nameof(Title), title);
+            Arguments.PutString(nameof(Text), text);
+            Arguments.PutInt(nameof(Background), color.ToArgb());
+            Arguments.PutInt(nameof(ImageResource), imageResource);
         }
 
         public override void OnCreate(Bundle savedInstanceState) {

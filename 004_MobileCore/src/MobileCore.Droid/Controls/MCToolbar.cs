@@ -140,6 +140,7 @@ namespace MobileCore.Droid.Controls
             var title = styledAttributes.GetString(Resource.Styleable.MCToolbar_title);
             var leftButton = styledAttributes.GetString(Resource.Styleable.MCToolbar_leftIcon);
             var rightButton = styledAttributes.GetString(Resource.Styleable.MCToolbar_rightIcon);
+            styledAttributes.Recycle();
 
             Title = title;
 

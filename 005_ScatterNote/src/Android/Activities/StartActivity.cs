@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.CardView.Widget;
 using Google.Android.Material.TextField;
+using MobileCore.Core.Alerts;
 using MobileCore.Core.Container;
 using MobileCore.Core.Converters;
 using MobileCore.Core.Services.Interfaces;
@@ -110,10 +111,21 @@ namespace ScatterNote.Droid.Activities
 
             GoogleClientManager.OnAuthCompleted(requestCode, resultCode, data);
 
-            var account = await GoogleSignIn.GetSignedInAccountFromIntentAsync(data);
+            if (requestCode != AuthService.GoogleSignInRequestCode)
+                return;
 
-            // pass token to vm...
-            await ViewModel.OnGoogleLogin(account.IdToken);
+            try
+            {
+                var account = await GoogleSignIn.GetSignedInAccountFromIntentAsync(data);
+
+                // pass token to vm...
+                await ViewModel.OnGoogleLogin(account.IdToken);
+            }
+            catch (Exception ex)
+            {
+                // cancelled or failed: Google's sign-in screen hands back no account
+                DisplayAlert(new AlertDisplay { Title = "Unable to log in", Message = ex.Message });
+            }
         }
     }
 

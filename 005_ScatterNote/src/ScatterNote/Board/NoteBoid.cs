@@ -121,11 +121,15 @@ namespace ScatterNote.Board
 
 		public void Flick(Vector2 direction, float flickStrength)
 		{
-			if (direction.X == 0 || direction.Y == 0)
+			if (direction == Vector2.Zero)
 			{
 				return;
 			}
 			
+			if (this.FlickBehavior != null)
+			{
+				RemoveBehavior(this.FlickBehavior);
+			}
 			this.FlickBehavior = new Direction(this) { SteeringDirection = direction, Weight = flickBehaviorWeight };
 			this.MaxSpeed = flickStrength;
 			this.Speed = this.MaxSpeed;

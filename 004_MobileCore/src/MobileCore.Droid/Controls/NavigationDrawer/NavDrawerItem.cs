@@ -37,6 +37,7 @@ namespace MobileCore.Droid.Controls.NavigationDrawer
             var styledAttributes = context.ObtainStyledAttributes(attrs, Resource.Styleable.NavDrawerItem);
             var title = styledAttributes.GetString(Resource.Styleable.NavDrawerItem_title);
             var iconsrc = styledAttributes.GetString(Resource.Styleable.NavDrawerItem_itemicon);
+            styledAttributes.Recycle();
             text.Text = title;
 
             if (String.IsNullOrEmpty(title))

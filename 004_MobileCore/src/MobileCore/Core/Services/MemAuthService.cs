@@ -34,6 +34,7 @@ namespace MobileCore.Core.Services
 
         public Task Login(string email, string password, IAlertHandler alertHandler)
         {
+            this.IsLoggedIn = true;
             OnLoggedIn?.Invoke(this, new EventArgs());
             return Task.CompletedTask;
         }
@@ -53,12 +54,14 @@ namespace MobileCore.Core.Services
 
         public Task OnGoogleLogin()
         {
+            this.IsLoggedIn = true;
             OnLoggedIn?.Invoke(this, new EventArgs());
             return Task.CompletedTask;
         }
 
         public Task OnGoogleLogin(string token)
         {
+            this.IsLoggedIn = true;
             OnLoggedIn?.Invoke(this, new EventArgs());
             return Task.CompletedTask;
         }

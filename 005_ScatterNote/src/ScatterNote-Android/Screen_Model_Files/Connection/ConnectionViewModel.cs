@@ -187,25 +187,36 @@ namespace ScatterNote.Core.ViewModels
 
         private async void OnConnection(IConnection obj)
         {
-            if (Connection == null)
-                Connection = new ConnectionReactiveModel(obj);
-            else if (obj.Updated > Connection.Updated)
-                Connection.Copy(obj);
-                
-            // This also gets the Note1 and Note2 reactive models
-            if (!string.IsNullOrEmpty(Connection.ConnectionDetailId))
-                using (dataStore.WhenGetConnectionDetail.Subscribe(OnConnectionDetail))
-                await dataStore.GetConnectionDetail(Connection.ConnectionDetailId);
-            else
-                await AddConnectionDetail();
+            try
+            {
+                if (Connection == null)
+                    Connection = new ConnectionReactiveModel(obj);
+                else if (obj.Updated > Connection.Updated)
+                    Connection.Copy(obj);
+                    
+                // This also gets the Note1 and Note2 reactive models
+                if (!string.IsNullOrEmpty(Connection.ConnectionDetailId))
+                    using (dataStore.WhenGetConnectionDetail.Subscribe(OnConnectionDetail))
+                    await dataStore.GetConnectionDetail(Connection.ConnectionDetailId);
+                else
+                    await AddConnectionDetail();
 
-            if (!string.IsNullOrEmpty(Connection.Note1Id))
-                using (dataStore.WhenGetNote1.Subscribe(OnNote1))
-                await dataStore.GetNote1(Connection.Note1Id);
+                if (!string.IsNullOrEmpty(Connection.Note1Id))
+                    using (dataStore.WhenGetNote1.Subscribe(OnNote1))
+                    await dataStore.GetNote1(Connection.Note1Id);
 
-            if (!string.IsNullOrEmpty(Connection.Note2Id))
-                using (dataStore.WhenGetNote2.Subscribe(OnNote2))
-                await dataStore.GetNote2(Connection.Note2Id);
+                if (!string.IsNullOrEmpty(Connection.Note2Id))
+                    using (dataStore.WhenGetNote2.Subscribe(OnNote2))
+                    await dataStore.GetNote2(Connection.Note2Id);
+            }
+            catch (TaskCanceledException)
+            {
+                // Do nothing here
+            }
+            catch (Exception ex)
+            {
+                errorService.ReportError(ex);
+            }
         }
 
         private void OnConnectionDetail(IConnectionDetail obj)

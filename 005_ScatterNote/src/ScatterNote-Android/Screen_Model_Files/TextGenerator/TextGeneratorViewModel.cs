@@ -171,6 +171,7 @@ namespace ScatterNote.Core.ViewModels
                     request.Content = multipartContent;
 
                     var response = await httpClient.SendAsync(request);
+                    response.EnsureSuccessStatusCode();
                     using (var reader = new System.IO.StreamReader(await response.Content.ReadAsStreamAsync()))
                         return reader.ReadToEnd();
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -23,6 +24,7 @@ namespace ScatterNote.Board
     public class BoardView : PridaVanScreen, INotifyPropertyChanged, IViewFor<NotebookViewModel>
     {
         private NotebookViewModel viewModel;
+        private readonly CompositeDisposable bindings = new CompositeDisposable();
         protected ICacheService cacheService => DependencyContainer.Get<ICacheService>();
         protected override ISelectable SelectedItem => ViewModel.SelectedItem;
 
@@ -42,6 +44,12 @@ namespace ScatterNote.Board
             {
                 if (viewModel != value)
                 {
+                    if (viewModel != null)
+                    {
+                        viewModel.OnViewModelLoaded -= ViewModel_OnStartFinished;
+                        viewModel.Notes.CollectionChanged -= Notes_CollectionChanged;
+                        viewModel.Connections.CollectionChanged -= Connections_CollectionChanged;
+                    }
                     viewModel = value;
                     NotifyPropertyChanged();
                     //set bindings
@@ -77,17 +85,20 @@ namespace ScatterNote.Board
 
         private async void SetupDatabinding()
         {
+            bindings.Clear();
+            ViewModel.Notes.CollectionChanged -= Notes_CollectionChanged;
             ViewModel.Notes.CollectionChanged += Notes_CollectionChanged;
+            ViewModel.Connections.CollectionChanged -= Connections_CollectionChanged;
             ViewModel.Connections.CollectionChanged += Connections_CollectionChanged;
 
             this.WhenAnyValue(x => x.ViewModel.Notebook.ManualCamera)
-                .Subscribe(x => UpdateCamera(x));
+                .Subscribe(x => UpdateCamera(x)).DisposeWith(bindings);
 
             this.WhenAnyValue(x => x.ViewModel.BrightBackground)
-                .Subscribe(x => IsBrightBackground = x);
+                .Subscribe(x => IsBrightBackground = x).DisposeWith(bindings);
 
             this.WhenAnyValue(x => x.ViewModel.Notebook.Color)
-                .Subscribe(x => ScreenManager.ClearColor = x.ToColor());
+                .Subscribe(x => ScreenManager.ClearColor = x.ToColor()).DisposeWith(bindings);
 
             ViewModel.OnViewModelLoaded -= ViewModel_OnStartFinished;
             ViewModel.OnViewModelLoaded += ViewModel_OnStartFinished;
@@ -104,6 +115,7 @@ namespace ScatterNote.Board
         {
             base.UnloadContent();
 
+            bindings.Clear();
             ViewModel.OnViewModelLoaded -= ViewModel_OnStartFinished;
             ViewModel.Notes.CollectionChanged -= Notes_CollectionChanged;
             ViewModel.Connections.CollectionChanged -= Connections_CollectionChanged;

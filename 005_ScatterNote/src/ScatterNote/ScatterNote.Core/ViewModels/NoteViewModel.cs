@@ -136,24 +136,29 @@ namespace ScatterNote.Core.ViewModels
 
         async void OnNote(INote obj)
         {
-            if (Note == null)
+            try
             {
-                Note = new NoteReactiveModel(obj);
-            }
-            else if (obj.Updated > Note.Updated)
-            {
-                Note.Copy(obj);
-            }
+                if (Note == null)
+                {
+                    Note = new NoteReactiveModel(obj);
+                }
+                else if (obj.Updated > Note.Updated)
+                {
+                    Note.Copy(obj);
+                }
 
-            if (!string.IsNullOrEmpty(Note.NoteDetailId))
-            {
-                using (dataStore.WhenGetNoteDetail.Subscribe(OnNoteDetail))
-                await dataStore.GetNoteDetail(Note.NoteDetailId);
+                if (!string.IsNullOrEmpty(Note.NoteDetailId))
+                {
+                    using (dataStore.WhenGetNoteDetail.Subscribe(OnNoteDetail))
+                    await dataStore.GetNoteDetail(Note.NoteDetailId);
+                }
+                else
+                {
+                    await AddNoteDetail();
+                }
             }
-            else
-            {
-                await AddNoteDetail();
-            }
+            catch (System.Threading.Tasks.TaskCanceledException) { }
+            catch (Exception ex) { errorService.ReportError(ex); }
         }
 
         void OnNoteDetail(INoteDetail obj)

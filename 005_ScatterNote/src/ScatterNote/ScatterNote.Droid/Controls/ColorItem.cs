@@ -103,6 +103,7 @@ namespace ScatterNote.Droid.Controls
             var typedArray = context.ObtainStyledAttributes(attrs, Resource.Styleable.ColorItem);
 
             var color = typedArray.GetColor(Resource.Styleable.ColorItem_color, Color.White);
+            typedArray.Recycle();
 
             coloritem_cardview.CardColor = color;
 

@@ -19,6 +19,7 @@ namespace MobileCore.Core.Container {
                 var array=modules.ToArray();
                 Build(new StandardKernel(settings, array));
             } catch (Exception) {
+                throw;
             }
         }
 

@@ -28,7 +28,7 @@ namespace ScatterNote.Data.Repositories
 
         public void Initialize()
         {
-            var db = new SQLiteConnection(DatabasePath);
+            using var db = new SQLiteConnection(DatabasePath);
             // create the tables
             db.CreateTable<NotebookSqlModel>();
             db.CreateTable<NoteSqlModel>();
@@ -39,7 +39,7 @@ namespace ScatterNote.Data.Repositories
 
         public void Clear()
         {
-            var db = new SQLiteConnection(DatabasePath);
+            using var db = new SQLiteConnection(DatabasePath);
             db.DropTable<NotebookSqlModel>();
             db.DropTable<NoteSqlModel>();
             db.DropTable<NoteDetailSqlModel>();

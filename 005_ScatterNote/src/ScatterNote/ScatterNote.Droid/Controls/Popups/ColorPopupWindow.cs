@@ -19,6 +19,7 @@ namespace ScatterNote.Droid.Controls.Popups
     public class ColorPopupWindow : BasePopupWindow,INotifyPropertyChanged, IViewFor<IColorable>
     {
         ColorSelector colorpopup_color_selector;
+        readonly IDisposable colorChanged;
 
         IColorable viewModel;
         public IColorable ViewModel
@@ -58,7 +59,7 @@ namespace ScatterNote.Droid.Controls.Popups
             colorpopup_color_selector = FindViewById<ColorSelector>(Resource.Id.colorpopup_color_selector);
             colorpopup_color_selector.ViewModel = viewModel;
 
-            this.WhenAnyValue(x => x.ViewModel.Color).Skip(1)
+            colorChanged = this.WhenAnyValue(x => x.ViewModel.Color).Skip(1)
                   .Subscribe(x =>
                   {
                       ChangeColor(x);
@@ -71,6 +72,13 @@ namespace ScatterNote.Droid.Controls.Popups
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("ViewModel.BackgroundColor"));
             CloseWindow();
+        }
+
+        protected override void OnDetachedFromWindow()
+        {
+            base.OnDetachedFromWindow();
+            // closed: the shared colour holder lets go of this popup
+            colorChanged.Dispose();
         }
     }
 }

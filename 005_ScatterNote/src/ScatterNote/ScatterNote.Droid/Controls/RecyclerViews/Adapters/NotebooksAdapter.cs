@@ -5,6 +5,7 @@ using ScatterNote.Data.ReactiveModels;
 using MobileCore.Data;
 using MobileCore.Droid.Controls.RecyclerViews;
 using ReactiveUI;
+using AndroidX.RecyclerView.Widget;
 
 namespace ScatterNote.Droid.Controls.RecyclerViews.Notebooks
 {
@@ -34,16 +35,26 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Notebooks
 
         private void OnItemClick(int position)
         {
+            // a row being removed or rebound has no position
+            if (position == RecyclerView.NoPosition)
+                return;
+
             ItemClicked?.Invoke(this, ((NotebookDelegate.NotebookItem)Items[position]).Notebook);
         }
 
         private void OnEditClick(int position)
         {
+            if (position == RecyclerView.NoPosition)
+                return;
+
             EditClicked?.Invoke(this, ((NotebookDelegate.NotebookItem)Items[position]).Notebook);
         }
 
         private void OnFavoriteClick(int position)
         {
+            if (position == RecyclerView.NoPosition)
+                return;
+
             FavoriteClicked?.Invoke(this, ((NotebookDelegate.NotebookItem)Items[position]).Notebook);
         }
 

@@ -2,6 +2,7 @@ using System;
 using MobileCore.Data;
 using MobileCore.Droid.Controls.RecyclerViews;
 using ReactiveUI;
+using AndroidX.RecyclerView.Widget;
 
 namespace ScatterNote.Droid.Controls.RecyclerViews.Subscriptions
 {
@@ -29,6 +30,9 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Subscriptions
 
         private void OnItemClick(int position)
         {
+            if (position == RecyclerView.NoPosition)
+                return;
+
             ItemClicked?.Invoke(this, ((SubscriptionDelegate.SubscriptionItem)Items[position]).Subscription);
         }
         #endregion

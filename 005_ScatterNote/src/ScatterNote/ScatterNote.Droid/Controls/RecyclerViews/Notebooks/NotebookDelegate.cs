@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Disposables;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
@@ -68,6 +69,7 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Notebooks
             MCImageView favoriteImage;
             public View EditButton { get; set; }
             MCImageView editImage;
+            readonly CompositeDisposable bindings = new CompositeDisposable();
 
             public NotebookViewHolder(View itemView)
                 : base(itemView)
@@ -82,16 +84,18 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Notebooks
 
             public override void Bind(IItem rowItem)
             {
+                // a recycled holder lets go of its last row's bindings
+                bindings.Clear();
                 ViewModel = ((NotebookItem)rowItem).Notebook;
 
                 favoriteImage.SetImageResource(ViewModel.Favorite ? Resource.Drawable.ic_mdi_star : Resource.Drawable.ic_mdi_star_outline);
 
-                this.OneWayBind(ViewModel, vm => vm.Name, v => v.name.Text);
-                this.OneWayBind(ViewModel, vm => vm.Color, v => v.card.CardColor, null, new MobileCore.Droid.Converters.StringToColorConverter());
-                this.OneWayBind(ViewModel, vm => vm.Color, v => v.name.TextColor, null, new Converters.NotebookTitleColorConverter());
-                this.OneWayBind(ViewModel, vm => vm.Color, v => v.favoriteImage.Color, null, new ScatterNote.Droid.Converters.NotebookFavoriteColorConverter());
-                this.OneWayBind(ViewModel, vm => vm.Favorite, v => v.favoriteImage.ImageResource, value => value ? Resource.Drawable.ic_mdi_star : Resource.Drawable.ic_mdi_star_outline);
-                this.OneWayBind(ViewModel, vm => vm.Color, v => v.editImage.Color, null, new Converters.NotebookTitleColorConverter());
+                this.OneWayBind(ViewModel, vm => vm.Name, v => v.name.Text).DisposeWith(bindings);
+                this.OneWayBind(ViewModel, vm => vm.Color, v => v.card.CardColor, null, new MobileCore.Droid.Converters.StringToColorConverter()).DisposeWith(bindings);
+                this.OneWayBind(ViewModel, vm => vm.Color, v => v.name.TextColor, null, new Converters.NotebookTitleColorConverter()).DisposeWith(bindings);
+                this.OneWayBind(ViewModel, vm => vm.Color, v => v.favoriteImage.Color, null, new ScatterNote.Droid.Converters.NotebookFavoriteColorConverter()).DisposeWith(bindings);
+                this.OneWayBind(ViewModel, vm => vm.Favorite, v => v.favoriteImage.ImageResource, value => value ? Resource.Drawable.ic_mdi_star : Resource.Drawable.ic_mdi_star_outline).DisposeWith(bindings);
+                this.OneWayBind(ViewModel, vm => vm.Color, v => v.editImage.Color, null, new Converters.NotebookTitleColorConverter()).DisposeWith(bindings);
             }
         }
 
