@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -123,7 +122,7 @@ namespace ScatterNote.Tests
         {
             var (_, notes, connections) = await LotR();
             // the local database fails: the table the new detail goes to is gone
-            using (var db = new SQLiteConnection(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ScatterNote.db")))
+            using (var db = new SQLiteConnection(new SqlRepository().DatabasePath))
                 db.Execute($"drop table {screen}Detail");
 
             Open(screen, screen == "Note" ? new NoteParameters(notes[0].Id) : new ConnectionParameters(connections[0].Id));
