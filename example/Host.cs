@@ -164,7 +164,7 @@ namespace ScatterNote.Example
         }
 
         static string Selected(SelectionState selection) =>
-            selection == SelectionState.Selected ? " selected" : selection == SelectionState.Highlight ? " highlighted" : selection == SelectionState.Unavailable ? " unavailable" : "";
+            selection == SelectionState.Primary ? " selected" : selection == SelectionState.Secondary ? " highlighted" : selection == SelectionState.Unselectable ? " unavailable" : "";
 
         static string Spot(Vector2 position) => $"{Pixel(position).X},{Pixel(position).Y}";
 

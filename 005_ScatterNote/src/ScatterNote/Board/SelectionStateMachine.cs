@@ -13,21 +13,21 @@ namespace ScatterNote.Board
 
 			Set(typeof(SelectionState), typeof(SelectionState));
 
-			this.SetEntry((int)SelectionState.Selected, (int)SelectionState.NotSelected, (int)SelectionState.NotSelected);
-			this.SetEntry((int)SelectionState.Selected, (int)SelectionState.SecondarySelected, (int)SelectionState.SecondarySelected);
-			this.SetEntry((int)SelectionState.Selected, (int)SelectionState.Unselectable, (int)SelectionState.Unselectable);
+			this.SetEntry((int)SelectionState.Primary, (int)SelectionState.Unselected, (int)SelectionState.Unselected);
+			this.SetEntry((int)SelectionState.Primary, (int)SelectionState.Secondary, (int)SelectionState.Secondary);
+			this.SetEntry((int)SelectionState.Primary, (int)SelectionState.Unselectable, (int)SelectionState.Unselectable);
 
-			this.SetEntry((int)SelectionState.NotSelected, (int)SelectionState.Selected, (int)SelectionState.Selected);
-			this.SetEntry((int)SelectionState.NotSelected, (int)SelectionState.SecondarySelected, (int)SelectionState.SecondarySelected);
-			this.SetEntry((int)SelectionState.NotSelected, (int)SelectionState.Unselectable, (int)SelectionState.Unselectable);
+			this.SetEntry((int)SelectionState.Unselected, (int)SelectionState.Primary, (int)SelectionState.Primary);
+			this.SetEntry((int)SelectionState.Unselected, (int)SelectionState.Secondary, (int)SelectionState.Secondary);
+			this.SetEntry((int)SelectionState.Unselected, (int)SelectionState.Unselectable, (int)SelectionState.Unselectable);
 
-			this.SetEntry((int)SelectionState.SecondarySelected, (int)SelectionState.Selected, (int)SelectionState.Selected);
-			this.SetEntry((int)SelectionState.SecondarySelected, (int)SelectionState.NotSelected, (int)SelectionState.NotSelected);
-			this.SetEntry((int)SelectionState.SecondarySelected, (int)SelectionState.Unselectable, (int)SelectionState.Unselectable);
+			this.SetEntry((int)SelectionState.Secondary, (int)SelectionState.Primary, (int)SelectionState.Primary);
+			this.SetEntry((int)SelectionState.Secondary, (int)SelectionState.Unselected, (int)SelectionState.Unselected);
+			this.SetEntry((int)SelectionState.Secondary, (int)SelectionState.Unselectable, (int)SelectionState.Unselectable);
 
-			this.SetEntry((int)SelectionState.Unselectable, (int)SelectionState.Selected, (int)SelectionState.Selected);
-			this.SetEntry((int)SelectionState.Unselectable, (int)SelectionState.NotSelected, (int)SelectionState.NotSelected);
-			this.SetEntry((int)SelectionState.Unselectable, (int)SelectionState.SecondarySelected, (int)SelectionState.SecondarySelected);
+			this.SetEntry((int)SelectionState.Unselectable, (int)SelectionState.Primary, (int)SelectionState.Primary);
+			this.SetEntry((int)SelectionState.Unselectable, (int)SelectionState.Unselected, (int)SelectionState.Unselected);
+			this.SetEntry((int)SelectionState.Unselectable, (int)SelectionState.Secondary, (int)SelectionState.Secondary);
 		}
 
 		public void Update(GameClock time)
@@ -46,7 +46,7 @@ namespace ScatterNote.Board
 		{
 			switch ((SelectionState)this.CurrentState)
 			{
-				case SelectionState.Selected:
+				case SelectionState.Primary:
 					if (!this.SelectionTimer.HasTimeRemaining)
 					{
 						return primaryValue;
@@ -54,16 +54,16 @@ namespace ScatterNote.Board
 
 					switch ((SelectionState)this.PrevState)
 					{
-						case SelectionState.NotSelected:
+						case SelectionState.Unselected:
 							return this.SelectionTimer.LerpValues(unselectedValue, primaryValue);
-						case SelectionState.SecondarySelected:
+						case SelectionState.Secondary:
 							return this.SelectionTimer.LerpValues(secondaryValue, primaryValue);
 						case SelectionState.Unselectable:
 							return this.SelectionTimer.LerpValues(unselectableValue, primaryValue);
 					}
 
 					return primaryValue;
-				case SelectionState.SecondarySelected:
+				case SelectionState.Secondary:
 					if (!this.SelectionTimer.HasTimeRemaining)
 					{
 						return secondaryValue;
@@ -71,9 +71,9 @@ namespace ScatterNote.Board
 
 					switch ((SelectionState)this.PrevState)
 					{
-						case SelectionState.NotSelected:
+						case SelectionState.Unselected:
 							return this.SelectionTimer.LerpValues(unselectedValue, secondaryValue);
-						case SelectionState.Selected:
+						case SelectionState.Primary:
 							return this.SelectionTimer.LerpValues(primaryValue, secondaryValue);
 						case SelectionState.Unselectable:
 							return this.SelectionTimer.LerpValues(unselectableValue, secondaryValue);
@@ -88,11 +88,11 @@ namespace ScatterNote.Board
 
 					switch ((SelectionState)this.PrevState)
 					{
-						case SelectionState.NotSelected:
+						case SelectionState.Unselected:
 							return this.SelectionTimer.LerpValues(unselectedValue, unselectableValue);
-						case SelectionState.Selected:
+						case SelectionState.Primary:
 							return this.SelectionTimer.LerpValues(primaryValue, unselectableValue);
-						case SelectionState.SecondarySelected:
+						case SelectionState.Secondary:
 							return this.SelectionTimer.LerpValues(secondaryValue, unselectableValue);
 					}
 
@@ -105,9 +105,9 @@ namespace ScatterNote.Board
 
 					switch ((SelectionState)this.PrevState)
 					{
-						case SelectionState.Selected:
+						case SelectionState.Primary:
 							return this.SelectionTimer.LerpValues(primaryValue, unselectedValue);
-						case SelectionState.SecondarySelected:
+						case SelectionState.Secondary:
 							return this.SelectionTimer.LerpValues(secondaryValue, unselectedValue);
 						case SelectionState.Unselectable:
 							return this.SelectionTimer.LerpValues(unselectableValue, unselectedValue);

@@ -86,7 +86,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
                     var currentlySelectedItems = FindSelectedItems();
                     foreach (var item in currentlySelectedItems)
                     {
-                        item.Selection = SelectionState.None;
+                        item.Selection = SelectionState.Unselected;
                     }
                 }
                 else
@@ -100,7 +100,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
                         if (connectedItems.FirstOrDefault(x => x == item) == null &&
                             value != item)
                         {
-                            item.Selection = SelectionState.None;
+                            item.Selection = SelectionState.Unselected;
                         }
                     }
 
@@ -109,12 +109,12 @@ namespace ScatterNote.Core.ViewModels.Notebook
                     {
                         if (item != null)
                         {
-                            item.Selection = CurrentState == NotebookState.Normal ? SelectionState.Highlight : SelectionState.Hidden;
+                            item.Selection = CurrentState == NotebookState.Normal ? SelectionState.Secondary : SelectionState.Unselected;
                         }
                     }
 
                     // selected item and connections get highlighted
-                    value.Selection = CurrentState == NotebookState.Normal ? SelectionState.Selected : SelectionState.Highlight;
+                    value.Selection = CurrentState == NotebookState.Normal ? SelectionState.Primary : SelectionState.Secondary;
 
                     if (CurrentState == NotebookState.Normal)
                     {
@@ -205,7 +205,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
                     TappableNotes.AddRange(connectedNotes);
                     // make all unconnected notes un-tappable
                     var unconnectedNotes = FindUnconnectedNotes(connectedNotes);
-                    foreach (var note in unconnectedNotes) note.Selection = SelectionState.Unavailable;
+                    foreach (var note in unconnectedNotes) note.Selection = SelectionState.Unselectable;
                     break;
                 case NotebookState.ScatterNoteSelect:
                     break;
@@ -224,13 +224,13 @@ namespace ScatterNote.Core.ViewModels.Notebook
                     SelectedItem = null;
                     foreach (var note in Notes)
                     {
-                        note.Selection = SelectionState.None;
+                        note.Selection = SelectionState.Unselected;
                         note.SequenceNumber = null;
                     }
 
                     foreach (var connection in Connections)
                     {
-                        connection.Selection = SelectionState.None;
+                        connection.Selection = SelectionState.Unselected;
                     }
 
                     NoteSequence.Clear();
@@ -390,7 +390,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
                         {
                             if (unconnectedNote.Id != note.Id)
                             {
-                                unconnectedNote.Selection = SelectionState.Unavailable;
+                                unconnectedNote.Selection = SelectionState.Unselectable;
                             }
                         }
 
@@ -399,12 +399,12 @@ namespace ScatterNote.Core.ViewModels.Notebook
                         FindConnections(note, unconReactiveModelConnections, conReactiveModelConnections);
                         foreach (var connection in conReactiveModelConnections)
                         {
-                            connection.Selection = SelectionState.Unavailable;
+                            connection.Selection = SelectionState.Unselectable;
                         }
 
                         foreach (var connection in unconReactiveModelConnections)
                         {
-                            connection.Selection = SelectionState.Highlight;
+                            connection.Selection = SelectionState.Secondary;
                         }
                     }
                     break;
@@ -945,8 +945,8 @@ namespace ScatterNote.Core.ViewModels.Notebook
 
         public IEnumerable<ISelectable> FindSelectedItems()
         {
-            var selectedNotes = Notes.Where(x => x.Selection == SelectionState.Selected || x.Selection == SelectionState.Highlight);
-            var selectedConnections = Connections.Where(x => x.Selection == SelectionState.Selected || x.Selection == SelectionState.Highlight);
+            var selectedNotes = Notes.Where(x => x.Selection == SelectionState.Primary || x.Selection == SelectionState.Secondary);
+            var selectedConnections = Connections.Where(x => x.Selection == SelectionState.Primary || x.Selection == SelectionState.Secondary);
 
             IEnumerable<ISelectable> items =
                 (selectedNotes ?? Enumerable.Empty<NoteReactiveModel>())

@@ -42,7 +42,7 @@ namespace ScatterNote.Data.SqlModels
             Color = "255 255 255 255";
             Archived = false;
             Pinned = false;
-            Selection = SelectionState.Default;
+            Selection = SelectionState.Unselected;
         }
 
         public NoteSqlModel(INote note)
