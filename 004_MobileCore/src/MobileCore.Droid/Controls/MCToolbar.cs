@@ -146,8 +146,7 @@ namespace MobileCore.Droid.Controls
 
             if (!String.IsNullOrEmpty(leftButton))
             {
-                var iconResource = context.Resources.GetIdentifier(leftButton, "drawable", context.PackageName);
-                LeftImageResource = iconResource;
+                LeftImageResource = context.Resources.GetIdentifier(leftButton, "drawable", context.PackageName);
             } else
             {
                 LeftImageResource = -1;
@@ -155,8 +154,7 @@ namespace MobileCore.Droid.Controls
 
             if (!String.IsNullOrEmpty(rightButton))
             {
-                var iconResource = context.Resources.GetIdentifier(rightButton, "drawable", context.PackageName);
-                RightImageResource = iconResource;
+                RightImageResource = context.Resources.GetIdentifier(rightButton, "drawable", context.PackageName);
             }
             else
             {

@@ -23,23 +23,23 @@ namespace MobileCore.Droid.Controls.NavigationDrawer
 
             TranslationZ = 90;
 
-            var popuppWindow = LayoutInflater.From(Context).Inflate(leftDrawer ? Resource.Layout.NavDrawerLeft : Resource.Layout.NavDrawerRight, this, false);
-            AddView(popuppWindow);
+            var popupWindow = LayoutInflater.From(Context).Inflate(leftDrawer ? Resource.Layout.NavDrawerLeft : Resource.Layout.NavDrawerRight, this, false);
+            AddView(popupWindow);
 
             Id = Resource.Id.nav_drawer_root;
 
-            var drawerView = popuppWindow.FindViewById<FrameLayout>(Resource.Id.navdrawer_slider);
+            var drawerView = popupWindow.FindViewById<FrameLayout>(Resource.Id.navdrawer_slider);
             drawerView.SetBackgroundColor(background);
 
             LayoutInflater.From(Context).Inflate(layout, drawerView, true);
 
-            popupCard = popuppWindow.FindViewById(Resource.Id.navdrawer_window);
+            popupCard = popupWindow.FindViewById(Resource.Id.navdrawer_window);
             popupCard.Visibility = ViewStates.Gone;
             var slide = new Slide(leftDrawer ? GravityFlags.Left : GravityFlags.Right);
             slide.SetDuration(250);
             slide.AddTarget(popupCard.Id);
 
-            popupBackground = popuppWindow.FindViewById(Resource.Id.navdrawer_background);
+            popupBackground = popupWindow.FindViewById(Resource.Id.navdrawer_background);
             popupBackground.Visibility = ViewStates.Gone;
             var fade = new Fade(FadingMode.In);
             fade.SetDuration(500);

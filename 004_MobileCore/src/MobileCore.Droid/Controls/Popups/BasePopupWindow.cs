@@ -24,26 +24,26 @@ namespace MobileCore.Droid.Controls.Popups
 
             var root = (FrameLayout)activity.FindViewById(Android.Resource.Id.Content);
 
-            View popuppWindow = LayoutInflater.From(activity.BaseContext).Inflate(Resource.Layout.PopUpWindow, this, false);
-            AddView(popuppWindow);
+            View popupWindow = LayoutInflater.From(activity.BaseContext).Inflate(Resource.Layout.PopUpWindow, this, false);
+            AddView(popupWindow);
 
             root.AddView(this);
 
             if (subWindowId != 0)
             {
-                FrameLayout subWindowRoot = (FrameLayout)FindViewById<FrameLayout>(Resource.Id.popup_subwindow);
+                FrameLayout subWindowRoot = FindViewById<FrameLayout>(Resource.Id.popup_subwindow);
                 View subWindowView = LayoutInflater.From(activity.BaseContext).Inflate(subWindowId, this, false);
                 ViewGroup.LayoutParams layoutParams = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
                 subWindowRoot.AddView(subWindowView, layoutParams);
             }
 
-            popupCard = popuppWindow.FindViewById(Resource.Id.popup_card);
+            popupCard = popupWindow.FindViewById(Resource.Id.popup_card);
             popupCard.Visibility = ViewStates.Gone;
             var slide = new Slide(GravityFlags.Bottom);
             slide.SetDuration(250);
             slide.AddTarget(Resource.Id.popup_card);
 
-            popupBackground = popuppWindow.FindViewById(Resource.Id.popup_background);
+            popupBackground = popupWindow.FindViewById(Resource.Id.popup_background);
             popupBackground.Visibility = ViewStates.Gone;
             var fade = new Fade(FadingMode.In);
             fade.SetDuration(500);
@@ -57,9 +57,9 @@ namespace MobileCore.Droid.Controls.Popups
 
             //title
 
-            title = popuppWindow.FindViewById<TextView>(Resource.Id.popup_title);
+            title = popupWindow.FindViewById<TextView>(Resource.Id.popup_title);
 
-            popuppWindow.FindViewById(Resource.Id.popup_closebutton).Click += CloseButton_Click;
+            popupWindow.FindViewById(Resource.Id.popup_closebutton).Click += CloseButton_Click;
         }
 
         private void PopupBackground_Click(object sender, EventArgs e)

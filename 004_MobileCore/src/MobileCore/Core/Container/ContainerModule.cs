@@ -1,6 +1,3 @@
-using MobileCore.Core.Services;
-using MobileCore.Core.Services.Interfaces;
-
 using MobileCore.Core.Helpers;
 using MobileCore.Core.Services;
 using MobileCore.Core.Services.Interfaces;

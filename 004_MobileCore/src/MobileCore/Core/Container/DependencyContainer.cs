@@ -9,18 +9,13 @@ namespace MobileCore.Core.Container {
 
         #region public
         public static void Build(List<IBaseContainerModule> modules) {
-            try {
-                var settings=new NinjectSettings {
-                    InjectNonPublic=true,
-                    InjectParentPrivateProperties=true,
-                    LoadExtensions=false,
-                };
+            var settings=new NinjectSettings {
+                InjectNonPublic=true,
+                InjectParentPrivateProperties=true,
+                LoadExtensions=false,
+            };
 
-                var array=modules.ToArray();
-                Build(new StandardKernel(settings, array));
-            } catch (Exception) {
-                throw;
-            }
+            Build(new StandardKernel(settings, modules.ToArray()));
         }
 
         public static void Build(IKernel kernel) {

@@ -10,9 +10,9 @@ namespace MobileCore.Core.Helpers
         private readonly IBusyHandler busyHandler;
         private bool disposedValue;
 
-        public Busy(IBusyHandler bh, string callingMethod = "")
+        public Busy(IBusyHandler busyHandler, string callingMethod = "")
         {
-            this.busyHandler = bh;
+            this.busyHandler = busyHandler;
             this.busyHandler.OperationCounter = Math.Max(1, this.busyHandler.OperationCounter + 1);
             this.busyHandler.IsBusy = true;
         }
