@@ -57,11 +57,11 @@ namespace ScatterNote.Tests
             Device.Run(() => board.StartScatterNote());
             Tap(board, "Gandalf");
             Tap(board, "Bilbo");
-            Assert.Equal(NotebookState.ScatterNoteStart, board.CurrentState);
+            Assert.Equal(NotebookState.SelectFirst, board.CurrentState);
             Assert.Equal("Bilbo:Secondary1 Ring:Unselected Frodo:Unselectable Gandalf:Unselectable found:Secondary carries:Unselectable", Selections(board));
             Tap(board, "Ring");
             Tap(board, "Frodo");
-            Assert.Equal(NotebookState.ScatterNoteReview, board.CurrentState);
+            Assert.Equal(NotebookState.SelectThird, board.CurrentState);
             Assert.Equal("Bilbo:Unselectable1 Ring:Unselected2 Frodo:Secondary3 Gandalf:Unselectable found:Unselectable carries:Secondary", Selections(board));
 
             Device.Run(() => board.FinishScatterNote());

@@ -6,21 +6,21 @@ namespace ScatterNote.Core.ViewModels.Notebook
     {
         public NotebookStateMachine()
         {
-            Set(typeof(NotebookState), typeof(NotebookMessage), (int)NotebookState.START, 0);
-            SetEntry((int)NotebookState.START, (int)NotebookMessage.START, (int)NotebookState.GET_RANDOM_NOTE);
-            SetEntry((int)NotebookState.GET_RANDOM_NOTE, (int)NotebookMessage.ADD_TO_SEQUENCE, (int)NotebookState.GET_RANDOM_SEQUENCE);
-            SetEntry((int)NotebookState.GET_RANDOM_NOTE, (int)NotebookMessage.NO_NOTES, (int)NotebookState.GET_NEW_NOTE);
-            SetEntry((int)NotebookState.GET_RANDOM_SEQUENCE, (int)NotebookMessage.ADD_TO_SEQUENCE, (int)NotebookState.GET_CONNECTED_NOTE);
-            SetEntry((int)NotebookState.GET_RANDOM_SEQUENCE, (int)NotebookMessage.NO_NOTES, (int)NotebookState.GET_NEW_NOTE);
-            SetEntry((int)NotebookState.GET_RANDOM_SEQUENCE, (int)NotebookMessage.NO_CONNECTIONS, (int)NotebookState.GET_DETAIL);
-            SetEntry((int)NotebookState.GET_CONNECTED_NOTE, (int)NotebookMessage.ADD_TO_SEQUENCE, (int)NotebookState.GET_CONNECTION_DETAIL);
-            SetEntry((int)NotebookState.GET_CONNECTED_NOTE, (int)NotebookMessage.NO_NOTES, (int)NotebookState.GET_NEW_NOTE);
-            SetEntry((int)NotebookState.GET_CONNECTED_NOTE, (int)NotebookMessage.NO_CONNECTIONS, (int)NotebookState.GET_DETAIL);
-            SetEntry((int)NotebookState.GET_CONNECTION_DETAIL, (int)NotebookMessage.ADD_TO_SEQUENCE, (int)NotebookState.GET_DETAIL);
-            SetEntry((int)NotebookState.GET_CONNECTION_DETAIL, (int)NotebookMessage.NO_NOTES, (int)NotebookState.GET_NEW_NOTE);
-            SetEntry((int)NotebookState.GET_CONNECTION_DETAIL, (int)NotebookMessage.NO_CONNECTIONS, (int)NotebookState.GET_DETAIL);
-            SetEntry((int)NotebookState.GET_DETAIL, (int)NotebookMessage.NO_CONNECTIONS, (int)NotebookState.GET_NEW_NOTE);
-            SetEntry((int)NotebookState.GET_NEW_NOTE, (int)NotebookMessage.NO_CONNECTIONS, (int)NotebookState.START);
+            Set(typeof(NotebookState), typeof(NotebookMessage), (int)NotebookState.Normal, 0);
+            SetEntry((int)NotebookState.Normal, (int)NotebookMessage.Start, (int)NotebookState.SelectFirst);
+            SetEntry((int)NotebookState.SelectFirst, (int)NotebookMessage.SelectItem, (int)NotebookState.SelectSecond);
+            SetEntry((int)NotebookState.SelectFirst, (int)NotebookMessage.Cancel, (int)NotebookState.Reset);
+            SetEntry((int)NotebookState.SelectSecond, (int)NotebookMessage.SelectItem, (int)NotebookState.SelectThird);
+            SetEntry((int)NotebookState.SelectSecond, (int)NotebookMessage.Cancel, (int)NotebookState.Reset);
+            SetEntry((int)NotebookState.SelectSecond, (int)NotebookMessage.Done, (int)NotebookState.Calculate);
+            SetEntry((int)NotebookState.SelectThird, (int)NotebookMessage.SelectItem, (int)NotebookState.SelectFourth);
+            SetEntry((int)NotebookState.SelectThird, (int)NotebookMessage.Cancel, (int)NotebookState.Reset);
+            SetEntry((int)NotebookState.SelectThird, (int)NotebookMessage.Done, (int)NotebookState.Calculate);
+            SetEntry((int)NotebookState.SelectFourth, (int)NotebookMessage.SelectItem, (int)NotebookState.Calculate);
+            SetEntry((int)NotebookState.SelectFourth, (int)NotebookMessage.Cancel, (int)NotebookState.Reset);
+            SetEntry((int)NotebookState.SelectFourth, (int)NotebookMessage.Done, (int)NotebookState.Calculate);
+            SetEntry((int)NotebookState.Calculate, (int)NotebookMessage.Done, (int)NotebookState.Reset);
+            SetEntry((int)NotebookState.Reset, (int)NotebookMessage.Done, (int)NotebookState.Normal);
         }
     }
 }

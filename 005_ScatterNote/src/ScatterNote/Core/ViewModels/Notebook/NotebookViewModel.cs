@@ -183,10 +183,10 @@ namespace ScatterNote.Core.ViewModels.Notebook
         {
             switch (state)
             {
-                case NotebookState.ScatterNoteStart:
-                case NotebookState.ScatterNoteSelect:
-                case NotebookState.ScatterNoteReview:
-                case NotebookState.ScatterNoteGenerate:
+                case NotebookState.SelectFirst:
+                case NotebookState.SelectSecond:
+                case NotebookState.SelectThird:
+                case NotebookState.SelectFourth:
                     return true;
                 default:
                     return false;
@@ -198,7 +198,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
             int newState = e.NewState;
             switch ((NotebookState)newState)
             {
-                case NotebookState.ScatterNoteStart:
+                case NotebookState.SelectFirst:
                     SelectedItem = null;
                     // highlight all connected notes
                     var connectedNotes = FindNotesWithConnections();
@@ -207,19 +207,19 @@ namespace ScatterNote.Core.ViewModels.Notebook
                     var unconnectedNotes = FindUnconnectedNotes(connectedNotes);
                     foreach (var note in unconnectedNotes) note.Selection = SelectionState.Unselectable;
                     break;
-                case NotebookState.ScatterNoteSelect:
+                case NotebookState.SelectSecond:
                     break;
-                case NotebookState.ScatterNoteReview:
+                case NotebookState.SelectThird:
                     break;
-                case NotebookState.ScatterNoteNavigate:
+                case NotebookState.Calculate:
                     var generatorSequence = new List<NoteSequenceItem>();
                     generatorSequence.AddRange(NoteSequence);
                     var patametres = new TextGeneratorParameters(Notebook.Id, generatorSequence);
-                    StateMachine.SendStateMessage((int)NotebookAction.FinishScatterNote);
+                    StateMachine.SendStateMessage((int)NotebookMessage.Done);
                     CurrentState = (NotebookState)StateMachine.CurrentState;
                     router.NavigateTo("TextGenerator", ScreenPresentationHandler, patametres);
                     break;
-                case NotebookState.ScatterNoteComplete:
+                case NotebookState.Reset:
                     // start state machine over
                     SelectedItem = null;
                     foreach (var note in Notes)
@@ -236,7 +236,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
                     NoteSequence.Clear();
                     TappableNotes.Clear();
 
-                    StateMachine.SendStateMessage((int)NotebookAction.FinishScatterNote);
+                    StateMachine.SendStateMessage((int)NotebookMessage.Done);
                     CurrentState = (NotebookState)StateMachine.CurrentState;
                     break;
                 case NotebookState.Normal:
@@ -373,9 +373,9 @@ namespace ScatterNote.Core.ViewModels.Notebook
                 case NotebookState.Normal:
                     SelectedItem = selectableItem;
                     break;
-                case NotebookState.ScatterNoteStart:
-                case NotebookState.ScatterNoteSelect:
-                case NotebookState.ScatterNoteReview:
+                case NotebookState.SelectFirst:
+                case NotebookState.SelectSecond:
+                case NotebookState.SelectThird:
                     if (selectableItem is NoteReactiveModel note && TappableNotes.Exists(x => x.Id == note.Id))
                     {
                         AddNoteToSequence(note);
@@ -408,7 +408,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
                         }
                     }
                     break;
-                case NotebookState.ScatterNoteGenerate:
+                case NotebookState.SelectFourth:
                     if (selectableItem is NoteReactiveModel nextNote && TappableNotes.Exists(x => x.Id == nextNote.Id))
                     {
                         AddNoteToSequence(nextNote);
@@ -433,7 +433,7 @@ namespace ScatterNote.Core.ViewModels.Notebook
 
                     mainThread.BeginInvokeOnMainThread(() =>
                     {
-                        StateMachine.SendStateMessage((int)NotebookAction.SelectionCompleted);
+                        StateMachine.SendStateMessage((int)NotebookMessage.SelectItem);
                         CurrentState = (NotebookState)StateMachine.CurrentState;
                     });
                 }
@@ -449,20 +449,20 @@ namespace ScatterNote.Core.ViewModels.Notebook
         {
             if (CanUseTextGenerator())
             {
-                StateMachine.SendStateMessage((int)NotebookAction.StartScatterNote);
+                StateMachine.SendStateMessage((int)NotebookMessage.Start);
                 CurrentState = (NotebookState)StateMachine.CurrentState;
             }
         }
 
         public void CancelScatterNote()
         {
-            StateMachine.SendStateMessage((int)NotebookAction.CancelScatterNote);
+            StateMachine.SendStateMessage((int)NotebookMessage.Cancel);
             CurrentState = (NotebookState)StateMachine.CurrentState;
         }
 
         public void FinishScatterNote()
         {
-            StateMachine.SendStateMessage((int)NotebookAction.FinishScatterNote);
+            StateMachine.SendStateMessage((int)NotebookMessage.Done);
             CurrentState = (NotebookState)StateMachine.CurrentState;
         }
 
