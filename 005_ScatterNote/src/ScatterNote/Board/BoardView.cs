@@ -14,6 +14,7 @@ using MobileCore.Core.Container;
 using MobileCore.Core.Services.Interfaces;
 using MobileCore.Data.Interfaces;
 using ReactiveUI;
+using ScatterNote.Board.Constants;
 using ScatterNote.Core.ViewModels.Notebook;
 using ScatterNote.Data.Interfaces;
 using Vector2Extensions;
@@ -319,8 +320,8 @@ namespace ScatterNote.Board
             ViewModel.CreateConnection(first.ViewModel, second.ViewModel);
             if (ViewModel.CurrentState == NotebookState.Normal)
             {
-                first.Flick(first.Position - second.Position, 500);
-                second.Flick(second.Position - first.Position, 500);
+                first.Flick(first.Position - second.Position, GlobalConstants.ConnectionFlick);
+                second.Flick(second.Position - first.Position, GlobalConstants.ConnectionFlick);
                 var duration = TimeSpan.FromSeconds(.2);
                 Vibration.Vibrate(duration);
             }
@@ -330,8 +331,8 @@ namespace ScatterNote.Board
         {
             var boid1 = connection.Note1;
             var boid2 = connection.Note2;
-            boid1.Flick(boid1.Position - boid2.Position, 1000);
-            boid2.Flick(boid2.Position - boid1.Position, 1000);
+            boid1.Flick(boid1.Position - boid2.Position, GlobalConstants.DisconnectFlick);
+            boid2.Flick(boid2.Position - boid1.Position, GlobalConstants.DisconnectFlick);
             ViewModel.RemoveConnection(connection.ViewModel);
             var duration = TimeSpan.FromSeconds(.3);
             Vibration.Vibrate(duration);

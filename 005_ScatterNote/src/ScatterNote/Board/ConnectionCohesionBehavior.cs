@@ -1,6 +1,7 @@
 using FlockBuddy.Interfaces;
 using FlockBuddy.SteeringBehaviors;
 using Microsoft.Xna.Framework;
+using ScatterNote.Board.Constants;
 
 namespace ScatterNote.Board
 {
@@ -22,7 +23,7 @@ namespace ScatterNote.Board
 		public ConnectionCohesionBehavior(IBoid owner, IBoid connected): base(owner)
 		{
 			ConnectedBoid = connected;
-			Weight = 2.83f;
+			Weight = GlobalConstants.ConnectionCohesionStrength;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using FlockBuddy.Interfaces;
 using FlockBuddy.SteeringBehaviors;
+using ScatterNote.Board.Constants;
 
 namespace ScatterNote.Board
 {
@@ -21,7 +22,7 @@ namespace ScatterNote.Board
 		public ConnectionSeparationBehavior(IBoid owner, IBoid connected) : base(owner)
 		{
 			ConnectedBoid = connected;
-			Weight = 1650f;
+			Weight = GlobalConstants.ConnectionSeparationStrength;
 		}
 	}
 }

@@ -13,6 +13,7 @@ using MobileCore.Core.Container;
 using MobileCore.Core.Services.Interfaces;
 using MobileCore.Data;
 using ReactiveUI;
+using ScatterNote.Board.Constants;
 using ScatterNote.Board.Converters;
 using ScatterNote.Data.ReactiveModels;
 
@@ -109,10 +110,10 @@ namespace ScatterNote.Board
 			if (this.FlickBehavior != null)
 			{
 				this.FlickBehavior.Weight -= 1.5f * time.TimeDelta;
-				this.MaxSpeed = MathHelper.Max(275f, this.MaxSpeed - (this.MaxSpeed - 275f) * (3f * time.TimeDelta));
+				this.MaxSpeed = MathHelper.Max(GlobalConstants.BoidMaxSpeed, this.MaxSpeed - (this.MaxSpeed - GlobalConstants.BoidMaxSpeed) * (3f * time.TimeDelta));
 				if (this.FlickBehavior.Weight <= 0.0f)
 				{
-					this.MaxSpeed = 275f;
+					this.MaxSpeed = GlobalConstants.BoidMaxSpeed;
 					RemoveBehavior(this.FlickBehavior);
 					this.FlickBehavior = null;
 				}
@@ -141,12 +142,12 @@ namespace ScatterNote.Board
 		{
 			try
 			{
-				var selectionScale = SelectionStateMachine.LerpValue(1.8f, 1.25f, 0.6f, 1);
+				var selectionScale = SelectionStateMachine.LerpValue(GlobalConstants.NotePrimarySelectedScale, GlobalConstants.NoteSecondarySelectedScale, GlobalConstants.NoteUnselectableScale, 1);
 				var radius = Radius * selectionScale;
 				var diameter = radius * 2;
 				var fudgedWidth = radius * 1.5f;
 
-				var finalAlpha = SelectionStateMachine.LerpValue(1, 1, 0.6f, 1);
+				var finalAlpha = SelectionStateMachine.LerpValue(1, 1, BoardColorConstants.UnselectableAlpha, 1);
 				var colorValue = SelectionStateMachine.LerpValue(1, 1, 0.5f, 1);
 				var backgroundColor = new Color(BackgroundColor.R / 255.0f * colorValue, BackgroundColor.G / 255.0f * colorValue, BackgroundColor.B / 255.0f * colorValue, finalAlpha);
 				var textColor = new Color(TextColor.R / 255.0f * colorValue, TextColor.G / 255.0f * colorValue, TextColor.B / 255.0f * colorValue, finalAlpha);
@@ -245,7 +246,7 @@ namespace ScatterNote.Board
 
 				TitleText.Clear();
 
-				var maxWidth = Radius * 3.3f;
+				var maxWidth = Radius * GlobalConstants.NoteLineWidthScale;
 				if (Font.NeedsToShrink(title, 1.0f, (int)maxWidth))
 				{
 					TitleText.AddRange(Font.BreakTextIntoList(title, (int)maxWidth));
@@ -254,7 +255,7 @@ namespace ScatterNote.Board
 				else
 				{
 					var scale = Font.ScaleToFit(title, (int)maxWidth);
-					TextScale = Math.Min(1.6f, Math.Max(scale, 1.0f));
+					TextScale = Math.Min(GlobalConstants.NoteFontMaxScale, Math.Max(scale, GlobalConstants.NoteFontMinScale));
 					TitleText.Add(title);
 				}
 			}

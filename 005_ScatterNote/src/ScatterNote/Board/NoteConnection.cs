@@ -155,8 +155,8 @@ namespace ScatterNote.Board
 
 		public void DrawLine(IPrimitive prim)
 		{
-			var selectionThickness = SelectionStateMachine.LerpValue(4f, 1.5f, 0.8f, 1f);
-			prim.Thickness = 12f * selectionThickness;
+			var selectionThickness = SelectionStateMachine.LerpValue(GlobalConstants.ConnectionLinePrimarySelectedScale, GlobalConstants.ConnectionLineSecondarySelectedScale, GlobalConstants.ConnectionLineUnselectableScale, 1f);
+			prim.Thickness = GlobalConstants.LineThickness * selectionThickness;
 
 			var connectionAlpha = SelectionStateMachine.LerpValue(BoardColorConstants.ConnectionAlpha, BoardColorConstants.ConnectionAlpha, BoardColorConstants.ConnectionUnselectableAlpha, BoardColorConstants.ConnectionAlpha);
 			var color = new Color(this.BackgroundColor, connectionAlpha);
@@ -173,10 +173,10 @@ namespace ScatterNote.Board
 					return;
 				}
 
-				var finalAlpha = SelectionStateMachine.LerpValue(1, 1, 0.6f, 1);
+				var finalAlpha = SelectionStateMachine.LerpValue(1, 1, BoardColorConstants.UnselectableAlpha, 1);
 				var color = new Color(BoardColorConstants.CardWhiteText, finalAlpha);
 
-				var selectionScale = SelectionStateMachine.LerpValue(1.3f, 1.15f, 1.15f, 1);
+				var selectionScale = SelectionStateMachine.LerpValue(GlobalConstants.ConnectionTextPrimarySelectedScale, GlobalConstants.ConnectionTextSecondarySelectedScale, GlobalConstants.ConnectionTextUnselectableScale, 1);
 				var titleScale = selectionScale * TextScale * LineHeight;
 				var titleStartingPoint = Vector2.Zero;
 				if (TitleText.Count <= 1)
@@ -209,7 +209,7 @@ namespace ScatterNote.Board
 
 			TitleText.Clear();
 
-			var maxWidth = 140.0f;
+			var maxWidth = GlobalConstants.ConnectionLineRadius * GlobalConstants.ConnectionLineWidthScale;
 			if (Font.NeedsToShrink(title, 1.0f, (int)maxWidth))
 			{
 				TitleText.AddRange(Font.BreakTextIntoList(title, (int)maxWidth));
@@ -218,7 +218,7 @@ namespace ScatterNote.Board
 			else
 			{
 				var scale = Font.ScaleToFit(title, (int)maxWidth);
-				TextScale = Math.Min(1.5f, Math.Max(scale, 1.0f));
+				TextScale = Math.Min(GlobalConstants.ConnectionFontMaxScale, Math.Max(scale, GlobalConstants.ConnectionFontMinScale));
 				TitleText.Add(title);
 			}
 		}

@@ -5,6 +5,7 @@ using FlockBuddy.SteeringBehaviors;
 using GameTimer;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using ScatterNote.Board.Constants;
 
 namespace ScatterNote.Board
 {
@@ -27,14 +28,14 @@ namespace ScatterNote.Board
 		{
 			this.BoidMass = 1f;
 			this.BoidWalkSpeed = 140f;
-			this.BoidMaxSpeed = 275f;
+			this.BoidMaxSpeed = GlobalConstants.BoidMaxSpeed;
 			this.BoidMaxTurnRate = (float)System.Math.PI;
 			this.BoidRetargetTime = 0.1f;
 			this.SummingMethod = SummingMethod.WEIGHTED_AVERAGE;
-			this.BoidRadius = 64f;
+			this.BoidRadius = GlobalConstants.BoidRadius;
 			this.BoidWalkSpeed = 0;
 			this.BoidMinSpeed = 0;
-			this.BoidLaziness = 0.55f;
+			this.BoidLaziness = GlobalConstants.BoidLaziness;
 			this.BoidNeighborQueryRadius = 600;
 			this.BoidVipQueryRadius = 3200f;
 			this.BoidMaxForce = 1000;
@@ -55,7 +56,7 @@ namespace ScatterNote.Board
 		public override IBoid AddBoid(Vector2 position, Vector2 heading)
 		{
 			var boid = base.AddBoid(position, heading);
-			var seek = boid.AddBehavior(BehaviorType.SEEK, 0.0065f) as Seek;
+			var seek = boid.AddBehavior(BehaviorType.SEEK, GlobalConstants.CenterSeekStrength) as Seek;
 			seek.TargetPosition = Center;
 			return boid;
 		}

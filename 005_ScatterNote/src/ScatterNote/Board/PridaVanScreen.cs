@@ -15,6 +15,7 @@ using MobileCore.Core.Services.Interfaces;
 using MobileCore.Data.Interfaces;
 using MenuBuddy;
 using ResolutionBuddy;
+using ScatterNote.Board.Constants;
 using ScatterNote.Data.Interfaces;
 using ScatterNote.Data.ReactiveModels;
 using System;
@@ -167,18 +168,18 @@ namespace ScatterNote.Board
                 {
                     IgnoreWorldBoundary = true
                 };
-                Camera.MaxAutoScale = 1.7f;
-                Camera.MinAutoScale = 0.375f;
-                Camera.MaxManualScale = 3.5f;
-                Camera.MinManualScale = 0.25f;
-                Camera.ScaleSpeed = 3f;
-                Camera.PanSpeed = 3f;
+                Camera.MaxAutoScale = GlobalConstants.MaxAutoScale;
+                Camera.MinAutoScale = GlobalConstants.MinAutoScale;
+                Camera.MaxManualScale = GlobalConstants.MaxManualScale;
+                Camera.MinManualScale = GlobalConstants.MinManualScale;
+                Camera.ScaleSpeed = GlobalConstants.ScaleSpeed;
+                Camera.PanSpeed = GlobalConstants.PanSpeed;
 
                 CardTitleFont = new FontBuddyPlus();
-                CardTitleFont.LoadContent(Content, StyleSheet.SmallFontResource, true, 32);
+                CardTitleFont.LoadContent(Content, StyleSheet.SmallFontResource, true, GlobalConstants.FontSize);
 
                 ConnectionTitleFont = new FontBuddyPlusStroked(1);
-                ConnectionTitleFont.LoadContent(Content, StyleSheet.SmallFontResource, true, 32);
+                ConnectionTitleFont.LoadContent(Content, StyleSheet.SmallFontResource, true, GlobalConstants.FontSize);
 
                 SequenceFont = new FontBuddyPlusStroked(2);
                 SequenceFont.LoadContent(Content, StyleSheet.SmallFontResource, true, 128);
@@ -623,7 +624,7 @@ namespace ScatterNote.Board
 
         public NoteConnection FindConnectionAtPosition(Vector2 position)
         {
-            return ConnectionCellSpace.NearestNeighbor(position, 56f * RadiusMultiplier);
+            return ConnectionCellSpace.NearestNeighbor(position, GlobalConstants.ConnectionLineRadius * RadiusMultiplier);
         }
 
         private float DistanceSquared(Vector2 position, IMovingEntity dude)

@@ -1,5 +1,6 @@
 using GameTimer;
 using MobileCore.Data;
+using ScatterNote.Board.Constants;
 using StateMachineBuddy;
 
 namespace ScatterNote.Board
@@ -38,7 +39,7 @@ namespace ScatterNote.Board
 		public override bool SendStateMessage(int message)
 		{
 			var result = base.SendStateMessage(message);
-			this.SelectionTimer.Start(0.12f);
+			this.SelectionTimer.Start(GlobalConstants.SelectionScaleTime);
 			return result;
 		}
 

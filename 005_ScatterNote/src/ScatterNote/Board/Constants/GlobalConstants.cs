@@ -10,7 +10,7 @@ namespace ScatterNote.Board.Constants
         public const float ConnectionCohesionStrength     = 2.83f;
         public const float FingerFlick             = 7000f;
         public const float ConnectionFlick         = 500f;
-        public const float DisconnecFlick          = 1000f;
+        public const float DisconnectFlick          = 1000f;
         public const float BoidRadius              = 64f;
 
         public const float BoidLaziness          = 0.55f;
