@@ -42,7 +42,7 @@ namespace ScatterNote.Droid.Controls.Popups
         IKeyboardHandler KeyboardHandler { get; set; }
 
         public BaseNotePopupWindow(IColorable colorable, Activity activity, IKeyboardHandler keyboardHandler)
-            : base(activity, 2131427387)
+            : base(activity, Resource.Layout.popup_createnote)
         {
             Id = Resource.Id.createnote_popup;
 

@@ -48,7 +48,7 @@ namespace ScatterNote.Droid.Controls.Popups
         }
 
         public ColorPopupWindow(IColorable viewModel, Activity activity, IKeyboardHandler keyboardHandler)
-            : base(activity, 2131427386)
+            : base(activity, Resource.Layout.popup_color)
         {
             ViewModel = viewModel;
 
