@@ -293,13 +293,13 @@ namespace ScatterNote.Droid.Activities
 
         private async void Popup_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (ViewModel.SelectedItem is NoteReactiveModel)
+            if (ViewModel.SelectedItem is NoteReactiveModel note)
             {
-                await ViewModel.UpdateNote(ViewModel.SelectedItem as NoteReactiveModel);
+                await ViewModel.UpdateNote(note);
             }
-            else if (ViewModel.SelectedItem is ConnectionReactiveModel)
+            else if (ViewModel.SelectedItem is ConnectionReactiveModel connection)
             {
-                await ViewModel.UpdateConnection(ViewModel.SelectedItem as ConnectionReactiveModel);
+                await ViewModel.UpdateConnection(connection);
             }
         }
 

@@ -194,7 +194,7 @@ namespace ScatterNote.Droid.Activities
                         }
                         else
                         {
-                            notebooks.Adapter.RemoveNotebook(model as NotebookReactiveModel);
+                            notebooks.Adapter.RemoveNotebook(notebook);
                         }
                     }
 

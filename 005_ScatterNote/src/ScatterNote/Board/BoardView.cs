@@ -47,7 +47,7 @@ namespace ScatterNote.Board
                 {
                     if (viewModel != null)
                     {
-                        viewModel.OnViewModelLoaded -= ViewModel_OnStartFinished;
+                        viewModel.OnViewModelLoaded -= ViewModel_OnViewModelLoaded;
                         viewModel.Notes.CollectionChanged -= Notes_CollectionChanged;
                         viewModel.Connections.CollectionChanged -= Connections_CollectionChanged;
                     }
@@ -101,12 +101,12 @@ namespace ScatterNote.Board
             this.WhenAnyValue(x => x.ViewModel.Notebook.Color)
                 .Subscribe(x => ScreenManager.ClearColor = x.ToColor()).DisposeWith(bindings);
 
-            ViewModel.OnViewModelLoaded -= ViewModel_OnStartFinished;
-            ViewModel.OnViewModelLoaded += ViewModel_OnStartFinished;
+            ViewModel.OnViewModelLoaded -= ViewModel_OnViewModelLoaded;
+            ViewModel.OnViewModelLoaded += ViewModel_OnViewModelLoaded;
             await ViewModel.Start();
         }
 
-        private void ViewModel_OnStartFinished(object sender, EventArgs e)
+        private void ViewModel_OnViewModelLoaded(object sender, EventArgs e)
         {
             UpdateNotebookPosition(ViewModel.Notebook);
             AddToCamera();
@@ -117,7 +117,7 @@ namespace ScatterNote.Board
             base.UnloadContent();
 
             bindings.Clear();
-            ViewModel.OnViewModelLoaded -= ViewModel_OnStartFinished;
+            ViewModel.OnViewModelLoaded -= ViewModel_OnViewModelLoaded;
             ViewModel.Notes.CollectionChanged -= Notes_CollectionChanged;
             ViewModel.Connections.CollectionChanged -= Connections_CollectionChanged;
         }

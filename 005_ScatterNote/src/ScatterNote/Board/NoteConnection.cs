@@ -25,8 +25,8 @@ namespace ScatterNote.Board
 
 		public NoteBoid Note1 { get; private set; }
 		public NoteBoid Note2 { get; private set; }
-		private IBehavior Connection1 { get; set; }
-		private IBehavior Connection2 { get; set; }
+		private IBehavior Cohesion1 { get; set; }
+		private IBehavior Cohesion2 { get; set; }
 		private IBehavior Separation1 { get; set; }
 		private IBehavior Separation2 { get; set; }
 		public Color BackgroundColor { get; set; }
@@ -99,13 +99,13 @@ namespace ScatterNote.Board
 
 			this._position = CenterPoint();
 			this.OldPosition = this._position;
-			this.Connection1 = new ConnectionCohesionBehavior(Note1, Note2);
-			this.Connection2 = new ConnectionCohesionBehavior(Note2, Note1);
+			this.Cohesion1 = new ConnectionCohesionBehavior(Note1, Note2);
+			this.Cohesion2 = new ConnectionCohesionBehavior(Note2, Note1);
 			this.Separation1 = new ConnectionSeparationBehavior(Note1, Note2);
 			this.Separation2 = new ConnectionSeparationBehavior(Note2, Note1);
 
-			this.Note1.AddBehavior(Connection1);
-			this.Note2.AddBehavior(Connection2);
+			this.Note1.AddBehavior(Cohesion1);
+			this.Note2.AddBehavior(Cohesion2);
 			this.Note1.AddBehavior(Separation1);
 			this.Note2.AddBehavior(Separation2);
 
@@ -136,8 +136,8 @@ namespace ScatterNote.Board
 
 		public void Remove()
 		{
-			this.Note1.RemoveBehavior(Connection1);
-			this.Note2.RemoveBehavior(Connection2);
+			this.Note1.RemoveBehavior(Cohesion1);
+			this.Note2.RemoveBehavior(Cohesion2);
 			this.Note1.RemoveBehavior(Separation1);
 			this.Note2.RemoveBehavior(Separation2);
 		}
@@ -225,8 +225,7 @@ namespace ScatterNote.Board
 
 		private Vector2 CenterPoint()
 		{
-			var halfDistance = (this.Note1.Position + this.Note2.Position) / 2.0f;
-			return halfDistance;
+			return (this.Note1.Position + this.Note2.Position) / 2.0f;
 		}
 	}
 }

@@ -627,9 +627,9 @@ namespace ScatterNote.Board
             return ConnectionCellSpace.NearestNeighbor(position, GlobalConstants.ConnectionLineRadius * RadiusMultiplier);
         }
 
-        private float DistanceSquared(Vector2 position, IMovingEntity dude)
+        private float DistanceSquared(Vector2 position, IMovingEntity entity)
         {
-            return (dude.Position - position).LengthSquared();
+            return (entity.Position - position).LengthSquared();
         }
     }
 }

@@ -31,8 +31,8 @@ namespace ScatterNote.Board.Converters
 
 		public bool TryConvert([AllowNull] object from, Type toType, object conversionHint, [AllowNull] out object result)
 		{
-			string title = (string)from;
-			result = new Color(ColorExt.ToColor(title), Alpha);
+			string color = (string)from;
+			result = new Color(ColorExt.ToColor(color), Alpha);
 			return true;
 		}
 	}

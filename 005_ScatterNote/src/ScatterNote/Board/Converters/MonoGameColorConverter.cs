@@ -25,8 +25,8 @@ namespace ScatterNote.Board.Converters
 
 		public bool TryConvert([AllowNull] object from, Type toType, object conversionHint, [AllowNull] out object result)
 		{
-			string title = (string)from;
-			result = ColorExt.ToColor(title);
+			string color = (string)from;
+			result = ColorExt.ToColor(color);
 			return true;
 		}
 	}

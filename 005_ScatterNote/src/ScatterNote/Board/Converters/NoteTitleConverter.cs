@@ -22,9 +22,9 @@ namespace ScatterNote.Board.Converters
 
 		public bool TryConvert([AllowNull] object from, Type toType, object conversionHint, [AllowNull] out object result)
 		{
-			string title = (string)from;
+			string color = (string)from;
 			
-			if (title.IsBright())
+			if (color.IsBright())
 			{
 				result = BoardColorConstants.CardBlackText;
 			}

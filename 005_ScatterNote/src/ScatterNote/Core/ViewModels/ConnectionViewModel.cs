@@ -133,7 +133,7 @@ namespace ScatterNote.Core.ViewModels
             ExitScreen();
         }
 
-        public async Task ArchiveConnection(ConnectionReactiveModel Connection)
+        public async Task ArchiveConnection(ConnectionReactiveModel connection)
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
@@ -145,8 +145,8 @@ namespace ScatterNote.Core.ViewModels
             {
                 using (new Busy(this , $"{nameof(ConnectionViewModel)}.{nameof(ArchiveConnection)}"))
                 {
-                    Connection.Archived = true;
-                    await UpdateConnection(Connection);
+                    connection.Archived = true;
+                    await UpdateConnection(connection);
                 }
             }
             catch (TaskCanceledException)

@@ -124,121 +124,121 @@ namespace ScatterNote.Data.Repositories
             };
             await repo.AddNote(lotr.Id, fellowship);
             
-            var s = new TNote()
+            var morgoth = new TNote()
             {
                 Name = "Morgoth",
                 Description = "Bad guy from the Silmarillion",
                 Id = Guid.NewGuid().ToString()
             };
-            await repo.AddNote(lotr.Id, s);
+            await repo.AddNote(lotr.Id, morgoth);
 
-            var v = new TConnection()
+            var connection = new TConnection()
             {
                 Note1Id = bilbo.Id,
                 Note2Id = hobbit.Id,
                 Name = "Is A Young",
                 Id = Guid.NewGuid().ToString()
             };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = bilbo.Id,
                     Note2Id = ring.Id,
                     Name = "Carried In The Hobbit",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = frodo.Id,
                     Note2Id = hobbit.Id,
                     Name = "Is An Old",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = frodo.Id,
                     Note2Id = fellowship.Id,
                     Name = "Main Member Of",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = frodo.Id,
                     Note2Id = ring.Id,
                     Name = "Carried In LOTR",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = gollum.Id,
                     Note2Id = ring.Id,
                     Name = "Stole",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = gandalf.Id,
                     Note2Id = wizard.Id,
                     Name = "Is A",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = gandalf.Id,
                     Note2Id = fellowship.Id,
                     Name = "Sometimes Member Of",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = elrond.Id,
                     Note2Id = wizard.Id,
                     Name = "Is Sort Of A",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = elrond.Id,
                     Note2Id = elf.Id,
                     Name = "Is A Wood Elf",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = legolas.Id,
                     Note2Id = elf.Id,
                     Name = "Is A Noldor",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
-            v = new TConnection()
+            connection = new TConnection()
                 {
                     Note1Id = legolas.Id,
                     Note2Id = fellowship.Id,
                     Name = "Definitely A Member Of",
                     Id = Guid.NewGuid().ToString()
                 };
-            await repo.AddConnection(lotr.Id, v);
+            await repo.AddConnection(lotr.Id, connection);
 
             return lotr;
         }

@@ -38,17 +38,17 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Notebooks
         public RecyclerView.ViewHolder Holder(ViewGroup parent)
         {
             NotebookViewHolder viewHolder = new NotebookViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.notebookitem_layout, parent, false));
-            viewHolder.ItemView.Click += (e, s) =>
+            viewHolder.ItemView.Click += (sender, e) =>
             {
                 onItemClicked?.Invoke(viewHolder.BindingAdapterPosition);
             };
 
-            viewHolder.EditButton.Click += (e, s) =>
+            viewHolder.EditButton.Click += (sender, e) =>
             {
                 onEditClicked?.Invoke(viewHolder.BindingAdapterPosition);
             };
 
-            viewHolder.FavoriteButton.Click += (e, s) =>
+            viewHolder.FavoriteButton.Click += (sender, e) =>
             {
                 onFavoriteClicked?.Invoke(viewHolder.BindingAdapterPosition);
             };
@@ -58,7 +58,6 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Notebooks
 
         public void OnViewDetachedFromWindow(RecyclerView.ViewHolder holder)
         {
-            NotebookViewHolder notebookViewHolder = (NotebookViewHolder)holder;
         }
 
         class NotebookViewHolder : ReactiveViewHolder<NotebookReactiveModel>

@@ -52,7 +52,6 @@ namespace ScatterNote.Droid.Controls.RecyclerViews.Subscriptions
 
         public void OnViewDetachedFromWindow(RecyclerView.ViewHolder holder)
         {
-            var itemholder = (SubscriptionViewHolder)holder;
         }
         #endregion
 

@@ -214,10 +214,10 @@ namespace ScatterNote.Core.ViewModels.Notebook
                 case NotebookState.Calculate:
                     var generatorSequence = new List<NoteSequenceItem>();
                     generatorSequence.AddRange(NoteSequence);
-                    var patametres = new TextGeneratorParameters(Notebook.Id, generatorSequence);
+                    var parameters = new TextGeneratorParameters(Notebook.Id, generatorSequence);
                     StateMachine.SendStateMessage((int)NotebookMessage.Done);
                     CurrentState = (NotebookState)StateMachine.CurrentState;
-                    router.NavigateTo("TextGenerator", ScreenPresentationHandler, patametres);
+                    router.NavigateTo("TextGenerator", ScreenPresentationHandler, parameters);
                     break;
                 case NotebookState.Reset:
                     // start state machine over
@@ -394,15 +394,15 @@ namespace ScatterNote.Core.ViewModels.Notebook
                             }
                         }
 
-                        var unconReactiveModelConnections = new List<ConnectionReactiveModel>();
-                        var conReactiveModelConnections = new List<ConnectionReactiveModel>();
-                        FindConnections(note, unconReactiveModelConnections, conReactiveModelConnections);
-                        foreach (var connection in conReactiveModelConnections)
+                        var connected = new List<ConnectionReactiveModel>();
+                        var unconnected = new List<ConnectionReactiveModel>();
+                        FindConnections(note, connected, unconnected);
+                        foreach (var connection in unconnected)
                         {
                             connection.Selection = SelectionState.Unselectable;
                         }
 
-                        foreach (var connection in unconReactiveModelConnections)
+                        foreach (var connection in connected)
                         {
                             connection.Selection = SelectionState.Secondary;
                         }
