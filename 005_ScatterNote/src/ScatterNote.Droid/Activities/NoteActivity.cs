@@ -104,8 +104,8 @@ namespace ScatterNote.Droid.Activities
                 var notenavdrawer_settings = navdrawer.FindViewById(Resource.Id.notenavdrawer_settings);
                 notenavdrawer_settings.Click += Notenavdrawer_settings_Click;
 
-                var notebooksnavdrawer_help = navdrawer.FindViewById(Resource.Id.notenavdrawer_help);
-                notebooksnavdrawer_help.Click += Notebooksnavdrawer_help_Click;
+                var notenavdrawer_help = navdrawer.FindViewById(Resource.Id.notenavdrawer_help);
+                notenavdrawer_help.Click += Notenavdrawer_help_Click;
 
                 var notenavdrawer_archive = navdrawer.FindViewById(Resource.Id.notenavdrawer_archive);
                 notenavdrawer_archive.Click += Notenavdrawer_archive_Click;
@@ -122,7 +122,7 @@ namespace ScatterNote.Droid.Activities
             }
         }
 
-        private void Notebooksnavdrawer_help_Click(object sender, EventArgs e)
+        private void Notenavdrawer_help_Click(object sender, EventArgs e)
         {
             var nav = FindViewById<NavDrawer>(Resource.Id.notebooks_nav_drawer);
             if (nav != null)

@@ -132,7 +132,7 @@ namespace ScatterNote.Droid.Activities
                 var settingsButton = newNavDrawer.FindViewById(Resource.Id.notebooknavdrawer_settings);
                 settingsButton.Click += Notebooknavdrawer_settings_Click;
                 var helpButton = newNavDrawer.FindViewById(Resource.Id.notebooknavdrawer_help);
-                helpButton.Click += Notebooksnavdrawer_help_Click;
+                helpButton.Click += Notebooknavdrawer_help_Click;
                 var accountButton = newNavDrawer.FindViewById(Resource.Id.notebooknavdrawer_account);
                 accountButton.Click += AccountSettings_Click;
                 var parent = contentView as ViewGroup;
@@ -145,7 +145,7 @@ namespace ScatterNote.Droid.Activities
             }
         }
 
-        private void Notebooksnavdrawer_help_Click(object sender, EventArgs e)
+        private void Notebooknavdrawer_help_Click(object sender, EventArgs e)
         {
             var navDrawer = FindViewById<NavDrawer>(Resource.Id.notebook_navdrawer);
             if (navDrawer != null)

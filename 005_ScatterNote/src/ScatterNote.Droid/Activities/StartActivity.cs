@@ -216,7 +216,7 @@ namespace ScatterNote.Droid.Activities
             textgenerator_text_textlayout = FindViewById<EditText>(Resource.Id.textgenerator_text_textlayout);
 
             Toolbar = FindViewById<MCToolbar>(Resource.Id.textgenerator_mc_toolbar);
-            Toolbar.LeftButton.Click += Note_done_button_Click;
+            Toolbar.LeftButton.Click += LeftButton_Click;
             Toolbar.RightButton.Click += RightButton_Click;
 
             textgenerator_share_button = FindViewById<Google.Android.Material.FloatingActionButton.FloatingActionButton>(Resource.Id.textgenerator_new_button);
@@ -291,7 +291,7 @@ namespace ScatterNote.Droid.Activities
             ViewModel.Navigate("AccountSettings");
         }
 
-        private void Note_done_button_Click(object sender, EventArgs e)
+        private void LeftButton_Click(object sender, EventArgs e)
         {
             ViewModel.ExitScreen();
         }
